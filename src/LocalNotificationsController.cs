@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no logic.
+/// </summary>
+public class LocalNotificationsController : MonoBehaviour {
+}

@@ -1,0 +1,61 @@
+using UnityEngine;
+
+public class MoveTo : MonoBehaviour {
+
+    public Vector3 position;
+    public float speed = 15f;
+
+    public bool character;
+
+    public GameObject target;
+    public string method;
+
+    public bool x;
+    public bool y;
+
+    private bool start;
+
+    /// <summary>
+    /// Only y follows the object, so the move runs along x and ends when x and z match the target.
+    /// </summary>
+    void Update()
+    {
+        if (start)
+        {
+            position.y = transform.position.y;
+            if (transform.position != position)
+            {
+                transform.position = Vector3.MoveTowards(transform.position, position, speed * Time.deltaTime);
+            }
+            else
+            {
+                // Clears the auto run flag once the target is reached, if a Game exists.
+                if ((bool)Game.instance) 
+                {
+                    Game.instance.autoAnimRun = false;
+                }
+
+                start = false;
+
+                // Removes only this component, so the move runs once.
+                Destroy(this);
+            }
+        }
+    }
+
+    void Start()
+    {
+        // Axes not flagged keep their current value, so the move never touches them.
+        if (!x)
+            position.x = transform.position.x;
+        if (!y)
+            position.y = transform.position.y;
+        position.z = transform.position.z;
+        StartMove();
+    }
+
+    public void StartMove()
+    {
+        start = true;
+    }
+}

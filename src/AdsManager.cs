@@ -5,7 +5,7 @@ using System.Collections;
 
 /// <summary>
 /// Ad entry points. Both availability flags always return false, so every call either returns early
-/// or goes to ShowNoConnectionDialog, which throws.
+/// or goes to ShowNoConnectionDialog, which opens the game's network window.
 /// </summary>
 public class AdsManager : MonoBehaviour {
 
@@ -39,7 +39,7 @@ public class AdsManager : MonoBehaviour {
     private void ShowNoConnectionDialog() {
 		var title = "Error";
 		var message = "The connection failed, please check your internet connection and try again.";
-		throw new NotImplementedException("Implement showing native dialog for title = " + title + " and message = " + message);
+		UIManager.instant.ShowNetworckWindow();
 	}
 
     /// <summary>

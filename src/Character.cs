@@ -133,7 +133,7 @@ public class Character : MonoBehaviour {
 		Destroy (GetComponent<Collider2D>());
 		// Sets the global 2D gravity, which changes every rigidbody in the scene.
 		Physics2D.gravity = new Vector2(0, (float)(-Logic.GRAVITY));
-		if (Game.instance.position == LocationsController.LocationType.CITY) {
+		if (Game.instance.position == GameObjectPosition.Bottom) {
 			GetComponent<Rigidbody2D>().velocity = new Vector2(0, 500);
         }
         // Waits until the body falls below y = -300 before destroying it.

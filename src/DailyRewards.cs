@@ -280,7 +280,7 @@ public class DailyRewards : MonoBehaviour {
 	}
 
 	public void Share() {
-		PluginsManager.instant.ShareWP8 ("I recieved " + rewardsTexts [openingGiftIndex]);
+		PluginsManager.Instance.ShareWP8 ("I recieved " + rewardsTexts [openingGiftIndex]);
 	}
 
 	public void CloseCongWindow() {

@@ -29,6 +29,8 @@ public class PurchasesManager: MonoBehaviour
     public static void BuyProduct(string sku, PurchasesAction action)
     {
         Debug.Log("Buy product:"+sku);
+        purchases_action = action;
+        OpenIAB.purchaseProduct(sku);
     }
   
     public static bool IsProductPurchased(string sku)
@@ -59,6 +61,21 @@ public class PurchasesManager: MonoBehaviour
 
 	public static void Init()
 	{
+        if (Initialized)
+            return;
+        Initialized = true;
+        OpenIABEventManager.billingSupportedEvent += OnBillingSupported;
+        OpenIABEventManager.billingNotSupportedEvent += OnBillingNotSupported;
+        OpenIABEventManager.queryInventorySucceededEvent += OnQueryInventorySucceeded;
+        OpenIABEventManager.queryInventoryFailedEvent += OnQueryInventoryFailed;
+        OpenIABEventManager.purchaseSucceededEvent += OnPurchaseSucceded;
+        OpenIABEventManager.purchaseFailedEvent += OnPurchaseFailed;
+        OpenIABEventManager.consumePurchaseSucceededEvent += OnConsumePurchaseSucceeded;
+        OpenIABEventManager.consumePurchaseFailedEvent += OnConsumePurchaseFailed;
+        OpenIABEventManager.transactionRestoredEvent += OnTransactionRestored;
+        OpenIABEventManager.restoreSucceededEvent += OnRestoreSucceeded;
+        OpenIABEventManager.restoreFailedEvent += OnRestoreFailed;
+        OpenIAB.init(new Options());
 	}
 	
 	private bool VerifyDeveloperPayload( string developerPayload)
@@ -71,6 +88,7 @@ public class PurchasesManager: MonoBehaviour
     static void OnBillingSupported()
     {
         Debug.Log("Billing is supported");
+        OpenIAB.queryInventory();
       
     }
 

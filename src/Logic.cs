@@ -31,12 +31,10 @@ public class Logic : MonoBehaviour {
 
                 DateTime nowTime = DateTime.Now;
 
-                DateTime dec9thhTime = new DateTime(nowTime.Year, 12, 9);
-                DateTime jan26thTime = new DateTime(nowTime.Year + 1, 1, 26);
+                // In January the window started in the previous year's December.
+                DateTime dec9thhTime = new DateTime(nowTime.Month == 1 ? nowTime.Year - 1 : nowTime.Year, 12, 9);
+                DateTime jan26thTime = new DateTime(dec9thhTime.Year + 1, 1, 26);
 
-                // The window is built from the current year, so it only holds between December 9
-                // and December 31; in early January the end date lands a year ahead but the start
-                // date is also in the current year, so the check is false.
                 specialEventFlag = (nowTime > dec9thhTime && nowTime < jan26thTime);
             }
 
@@ -58,6 +56,7 @@ public class Logic : MonoBehaviour {
     public float maxAnimationSpeedAtRun = 3.0f;
     public float invulnerableTime = 3.0f;
     public static int GRAVITY = 2000;
+    public static string countryLookupUrl = "http://ip-api.com/json";
     public static float _bestDistance;
 	private bool distanceTask = true; 
     public static int indexCutScen;
@@ -162,7 +161,7 @@ public class Logic : MonoBehaviour {
         // on every launch.
         if (string.IsNullOrEmpty(country))
         {
-            WWW w = new WWW("http://ip-api.com/json");
+            WWW w = new WWW(countryLookupUrl);
             Debug.Log("Wait www");
             yield return w;
             // Assumes the response parses to a dictionary with a countryCode key; an empty or
@@ -323,7 +322,7 @@ public class Logic : MonoBehaviour {
                     snowParticlesEmitterMainMenu.gameObject.SetActive(false);
                 }
 
-                if (LocationsController.instance.currentLocation != LocationsController.LocationType.City || !IsCanShowChristmasSpecials) {
+                if (LocationsController.instance.currentLocation != LocationsController.LocationType.CITY || !IsCanShowChristmasSpecials) {
                     if (snowParticlesEmitter.gameObject.activeSelf) {
                         snowParticlesEmitter.gameObject.SetActive(false);
                     }
@@ -399,7 +398,7 @@ public class Logic : MonoBehaviour {
             if (instance.checkSpeedIndulgence) {
                 // Leaving City and Country turns the indulgence off for good; entering one of them
                 // resets the loss counter for that location.
-                if (locationType != LocationsController.LocationType.City && locationType != LocationsController.LocationType.Country) {
+                if (locationType != LocationsController.LocationType.CITY && locationType != LocationsController.LocationType.FOREST) {
                     PlayerPrefs.SetInt(PREFS_SPEED_INDULGENCE_FLAG, 0);
                     instance.speedIndulgenceActive = false;
                     instance.checkSpeedIndulgence = false;

@@ -110,6 +110,8 @@ public class ObstaclesController : MonoBehaviour {
 	
 	void Update () 
     {
+        ChangeObstaclesCountOnDistance();
+        CoinsCountController();
 	}
     
     public void InitStartObstacles() {

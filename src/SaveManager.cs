@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using aigerotu;
 using System.Collections;
 using System.Collections.Generic;
 

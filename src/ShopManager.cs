@@ -98,6 +98,7 @@ public class ShopManager : MonoBehaviour
     public void Init()
     {
         main = this;
+        PurchasesManager.Init();
     }
 
     public void PostInit()
@@ -248,7 +249,7 @@ public class ShopManager : MonoBehaviour
     /// <param name="productId">Item identifier.</param>
     public bool IsProductPurchased(string productId)
     {
-        return false;
+        return PurchasesManager.IsProductPurchased(productId);
     }
 
     public void BuyCoinPackClicked(int coinsCount)
@@ -275,21 +276,25 @@ public class ShopManager : MonoBehaviour
         int.TryParse(val, out a);
         if (a == 140)
         {
+            PurchasesManager.BuyProduct(Flags.IN_APP_140_COINS, () => AddCoins(140));
         }
         else
         {
             if (a == 800)
             {
+                PurchasesManager.BuyProduct(Flags.IN_APP_800_COINS, () => AddCoins(800));
             }
             else
             {
                 if (a == 1700)
                 {
+                    PurchasesManager.BuyProduct(Flags.IN_APP_1700_COINS, () => AddCoins(1700));
                 }
                 else
                 {
                     if (a == 4500)
                     {
+                        PurchasesManager.BuyProduct(Flags.IN_APP_4500_COINS, () => AddCoins(4500));
                     }
                 }
             }

@@ -159,7 +159,8 @@ public class SplashScreenInGame : MonoBehaviour
 
     IEnumerator GetTime()
     {
-        DailyRewards.instance.DisableDailyRewards();
+        DailyRewards.currentDate = System.DateTime.Now;
+        DailyRewards.dateChecked = true;
         canContinue = true;
         yield break;
     }

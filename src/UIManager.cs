@@ -465,15 +465,15 @@ public class UIManager : MonoBehaviour
 			switch(fromPlace)
 			{
 				case "mainMenu":
-					Singleton<AnalyticsTracker>.Instance.ShopClicked(AnalyticsTracker.GamePlaceTypes.MainMenu);
+					AnalyticsTracker.Instance.ShopClicked(AnalyticsTracker.GamePlaceTypes.MainMenu);
 					break;
 
 				case "pauseMenu":
-					Singleton<AnalyticsTracker>.Instance.ShopClicked(AnalyticsTracker.GamePlaceTypes.Pause);
+					AnalyticsTracker.Instance.ShopClicked(AnalyticsTracker.GamePlaceTypes.Pause);
 					break;
 
 				case "runEndMenu":
-					Singleton<AnalyticsTracker>.Instance.ShopClicked(AnalyticsTracker.GamePlaceTypes.RunEnd);
+					AnalyticsTracker.Instance.ShopClicked(AnalyticsTracker.GamePlaceTypes.RunEnd);
 					break;
 			}
 		}
@@ -1327,7 +1327,7 @@ public class UIManager : MonoBehaviour
 		if(adres.Contains("quatedor")) 
 			socialButtonType = AnalyticsTracker.SocialButtonTypes.Quatedor;
 		
-		Singleton<AnalyticsTracker>.Instance.SocialButtonClicked(socialButtonType);
+		AnalyticsTracker.Instance.SocialButtonClicked(socialButtonType);
 	}
 	
 	public void HideNetworckWindow()
@@ -1351,6 +1351,7 @@ public class UIManager : MonoBehaviour
 
 	public void ShowRateUsWindow()
     {
+		rateUsWindow.SetActive(true);
 	}
 
 	public void HideRateUsWindow()
@@ -1377,7 +1378,7 @@ public class UIManager : MonoBehaviour
         buyFullversionScreen1.SetActive(false);
         buyFullVersionScreen2.SetActive(true);
 
-        Singleton<AnalyticsTracker>.Instance.StarterPackClicked(AnalyticsTracker.StarterPackButtonTypes.Next);
+        AnalyticsTracker.Instance.StarterPackClicked(AnalyticsTracker.StarterPackButtonTypes.Next);
     }
 
     public void CloseBuyFulleVersion()

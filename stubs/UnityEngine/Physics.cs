@@ -1,0 +1,234 @@
+// Part of the stand-in for the Unity engine: 2D physics with axis-aligned boxes, triggers and ray casts.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine {
+    public enum ForceMode2D { Force = 0, Impulse = 1 }
+    public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
+
+    public class Rigidbody2D : Component {
+        public Vector2 velocity;
+        public float angularVelocity;
+        public float gravityScale = 1f;
+        public float mass = 1f;
+        public float drag, angularDrag = 0.05f;
+        public bool isKinematic;
+        public bool simulated = true;
+        public bool freezeRotation;
+        public RigidbodyType2D bodyType {
+            get { return isKinematic ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
+            set { isKinematic = value != RigidbodyType2D.Dynamic; }
+        }
+        public Vector2 position { get { return transform.position; } set { SetXY(value); } }
+        public float rotation { get { return transform.eulerAngles.z; } set { transform.eulerAngles = new Vector3(0, 0, value); } }
+        void SetXY(Vector2 p) { transform.position = new Vector3(p.x, p.y, transform.position.z); }
+        public void MovePosition(Vector2 p) { SetXY(p); }
+        public void MoveRotation(float angle) { rotation = angle; }
+        public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
+        public void AddForce(Vector2 force, ForceMode2D mode) {
+            if (isKinematic) return;
+            velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
+        }
+        public void Sleep() { }
+        public void WakeUp() { }
+        public bool IsSleeping() { return false; }
+        public bool IsAwake() { return true; }
+
+        internal void Integrate(float dt) {
+            if (!simulated) return;
+            if (!isKinematic) velocity += Physics2D.gravity * gravityScale * dt;
+            if (velocity.x != 0 || velocity.y != 0) {
+                Vector3 p = transform.position;
+                transform.position = new Vector3(p.x + velocity.x * dt, p.y + velocity.y * dt, p.z);
+            }
+        }
+    }
+
+    public class Collider2D : Behaviour {
+        public bool isTrigger;
+        public bool usedByEffector;
+        public Vector2 offset;
+        /// <summary>The world box (axis-aligned): position + offset * lossyScale, size * |lossyScale|.</summary>
+        internal virtual Rect WorldBox() {
+            Vector3 p = transform.position, s = transform.lossyScale;
+            return new Rect(p.x + offset.x * s.x, p.y + offset.y * s.y, 0, 0);
+        }
+        internal static Rect Box(Transform t, Vector2 offset, Vector2 size) {
+            Vector3 p = t.position, s = t.lossyScale;
+            float w = Math.Abs(size.x * s.x), h = Math.Abs(size.y * s.y);
+            return new Rect(p.x + offset.x * s.x - w / 2, p.y + offset.y * s.y - h / 2, w, h);
+        }
+        public Bounds bounds {
+            get { Rect r = WorldBox(); return new Bounds(new Vector3(r.center.x, r.center.y, transform.position.z), new Vector3(r.width, r.height, 0)); }
+        }
+        public Rigidbody2D attachedRigidbody {
+            get {
+                for (var t = transform; t != null; t = t.par) { var rb = t.go.GetComponent<Rigidbody2D>(); if (rb != null) return rb; }
+                return null;
+            }
+        }
+        public bool OverlapPoint(Vector2 point) {
+            Rect r = WorldBox();
+            return point.x >= r.xMin && point.x <= r.xMax && point.y >= r.yMin && point.y <= r.yMax;
+        }
+        public bool IsTouching(Collider2D other) { return Physics2D.Overlaps(WorldBox(), other.WorldBox()); }
+    }
+
+    public class BoxCollider2D : Collider2D {
+        public Vector2 size = Vector2.one;
+        internal override Rect WorldBox() { return Box(transform, offset, size); }
+    }
+
+    /// <summary>Treated as its bounding box.</summary>
+    public class CircleCollider2D : Collider2D {
+        public float radius = 0.5f;
+        internal override Rect WorldBox() { return Box(transform, offset, new Vector2(radius * 2, radius * 2)); }
+    }
+
+    public struct RaycastHit2D {
+        public Vector2 point, normal, centroid;
+        public float distance, fraction;
+        public Collider2D collider;
+        public Rigidbody2D rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
+        public Transform transform { get { return collider == null ? null : collider.transform; } }
+        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
+    }
+
+    public static class Physics2D {
+        public static readonly Vector2 defaultGravity = new Vector2(0, -9.81f);
+        public static Vector2 gravity = defaultGravity;
+        public static bool queriesHitTriggers = true;
+        public static bool queriesStartInColliders = true;
+        public const int DefaultRaycastLayers = -5;
+        public const int AllLayers = -1;
+        public const int IgnoreRaycastLayer = 4;
+
+        // Trigger pairs overlapping after the last step.
+        static Dictionary<(int, int), (Collider2D, Collider2D)> touching = new Dictionary<(int, int), (Collider2D, Collider2D)>();
+
+        internal static void ResetState() {
+            gravity = defaultGravity;
+            queriesHitTriggers = true;
+            touching.Clear();
+        }
+
+        internal static bool Overlaps(Rect a, Rect b) {
+            return a.xMin < b.xMax && b.xMin < a.xMax && a.yMin < b.yMax && b.yMin < a.yMax;
+        }
+
+        static List<Collider2D> LiveColliders() {
+            var l = new List<Collider2D>();
+            foreach (var c in EngineHost.LiveComponents<Collider2D>()) if (c.m_Enabled) l.Add(c);
+            return l;
+        }
+
+        /// <summary>One physics step: bodies move, then trigger pairs that begin (or end) to overlap get their messages.</summary>
+        internal static void Step(float dt) {
+            foreach (var rb in EngineHost.LiveComponents<Rigidbody2D>()) rb.Integrate(dt);
+
+            var cols = LiveColliders();
+            int n = cols.Count;
+            var boxes = new Rect[n];
+            var bodies = new Rigidbody2D[n];
+            for (int i = 0; i < n; i++) { boxes[i] = cols[i].WorldBox(); bodies[i] = cols[i].attachedRigidbody; }
+            var now = new Dictionary<(int, int), (Collider2D, Collider2D)>();
+            var began = new List<(Collider2D, Collider2D)>();
+            // Sweep along x: sorted by left edge, a box only meets the boxes that start before its right edge.
+            var idx = new int[n];
+            for (int i = 0; i < n; i++) idx[i] = i;
+            Array.Sort(idx, (p, q) => boxes[p].xMin != boxes[q].xMin ? boxes[p].xMin.CompareTo(boxes[q].xMin) : cols[p].order.CompareTo(cols[q].order));
+            for (int ii = 0; ii < n; ii++) {
+                int i = idx[ii];
+                for (int jj = ii + 1; jj < n && boxes[idx[jj]].xMin < boxes[i].xMax; jj++) {
+                    int j = idx[jj];
+                    Collider2D a = cols[i], b = cols[j];
+                    if (a.order > b.order) { var tmp = a; a = b; b = tmp; }
+                    if (!a.isTrigger && !b.isTrigger) continue;
+                    if (a.go == b.go || (bodies[i] != null && (object)bodies[i] == bodies[j])) continue;
+                    if (!Overlaps(boxes[i], boxes[j])) continue;
+                    var key = a.id < b.id ? (a.id, b.id) : (b.id, a.id);
+                    now[key] = (a, b);
+                    if (!touching.ContainsKey(key)) began.Add((a, b));
+                }
+            }
+            var ended = new List<(Collider2D, Collider2D)>();
+            foreach (var kv in touching) if (!now.ContainsKey(kv.Key)) ended.Add(kv.Value);
+            touching = now;
+            foreach (var (a, b) in began) {
+                if (a.destroyed || b.destroyed) continue;
+                Send(a, b, "OnTriggerEnter2D");
+                Send(b, a, "OnTriggerEnter2D");
+            }
+            foreach (var (a, b) in ended) {
+                Send(a, b, "OnTriggerExit2D");
+                Send(b, a, "OnTriggerExit2D");
+            }
+        }
+
+        static void Send(Collider2D self, Collider2D other, string message) {
+            if (self.destroyed) return;
+            EngineHost.SendEvent(self.go, message, other, true);
+            var rb = self.attachedRigidbody;
+            if (rb != null && rb.go != self.go) EngineHost.SendEvent(rb.go, message, other, true);
+        }
+
+        static bool InMask(Collider2D c, int layerMask) { return (layerMask & (1 << c.go.layer)) != 0; }
+
+        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) { return RaycastAll(origin, direction, float.PositiveInfinity, DefaultRaycastLayers); }
+        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance) { return RaycastAll(origin, direction, distance, DefaultRaycastLayers); }
+        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask) {
+            var hits = new List<RaycastHit2D>();
+            Vector2 d = direction.normalized;
+            foreach (var c in LiveColliders()) {
+                if (!InMask(c, layerMask) || (c.isTrigger && !queriesHitTriggers)) continue;
+                if (RayBox(origin, d, c.WorldBox(), out float t, out Vector2 normal) && t <= distance) {
+                    hits.Add(new RaycastHit2D {
+                        point = origin + d * t, normal = normal, distance = t, collider = c, centroid = origin + d * t,
+                        fraction = float.IsInfinity(distance) ? 0 : t / Math.Max(distance, 1e-6f)
+                    });
+                }
+            }
+            hits.Sort((x, y) => x.distance.CompareTo(y.distance));
+            return hits.ToArray();
+        }
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers); }
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return Raycast(origin, direction, distance, DefaultRaycastLayers); }
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) {
+            var all = RaycastAll(origin, direction, distance, layerMask);
+            return all.Length > 0 ? all[0] : default(RaycastHit2D);
+        }
+
+        // Slab test against an axis-aligned box; a ray starting inside hits at distance 0.
+        static bool RayBox(Vector2 o, Vector2 d, Rect r, out float t, out Vector2 normal) {
+            float tmin = 0, tmax = float.PositiveInfinity;
+            normal = -d;
+            t = 0;
+            for (int axis = 0; axis < 2; axis++) {
+                float oo = axis == 0 ? o.x : o.y, dd = axis == 0 ? d.x : d.y;
+                float lo = axis == 0 ? r.xMin : r.yMin, hi = axis == 0 ? r.xMax : r.yMax;
+                if (Math.Abs(dd) < 1e-9f) {
+                    if (oo < lo || oo > hi) return false;
+                    continue;
+                }
+                float t1 = (lo - oo) / dd, t2 = (hi - oo) / dd;
+                Vector2 n1 = axis == 0 ? new Vector2(-1, 0) : new Vector2(0, -1);
+                if (t1 > t2) { float tmp = t1; t1 = t2; t2 = tmp; n1 = -n1; }
+                if (t1 > tmin) { tmin = t1; normal = n1; }
+                if (t2 < tmax) tmax = t2;
+                if (tmin > tmax) return false;
+            }
+            t = tmin;
+            return true;
+        }
+
+        public static Collider2D OverlapPoint(Vector2 point) {
+            foreach (var c in LiveColliders()) if (c.OverlapPoint(point)) return c;
+            return null;
+        }
+        public static Collider2D[] OverlapPointAll(Vector2 point) {
+            var l = new List<Collider2D>();
+            foreach (var c in LiveColliders()) if (c.OverlapPoint(point)) l.Add(c);
+            return l.ToArray();
+        }
+    }
+}

@@ -1,6 +1,4 @@
 // The shop's upgrade levels (0..5) for red boots, blue boots, coins and shield, kept in the prefs.
-using UnityEngine;
-
 public class UpgradesManager {
 
     public const int MAX_LEVEL = 5;

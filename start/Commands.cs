@@ -49,18 +49,20 @@ public static class Commands {
         return string.Empty;
     }
 
-    // press COMPONENT METHOD [ARG]: the click of a button wired to COMPONENT.METHOD(ARG).
+    // press COMPONENT METHOD [ARG]: the click of a button wired to COMPONENT.METHOD(ARG), on the
+    // first active component of that type (COMPONENT@OBJECT: the first on an object of that name).
     static string Press(string args) {
         string[] words = args.Split(new[] { ' ', '\t' }, 3, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length < 2) {
             return "error: press COMPONENT METHOD [ARG]";
         }
         string arg = words.Length > 2 ? words[2].Trim() : null;
-        Type type = FindType(words[0]);
+        string[] names = words[0].Split(new[] { '@' }, 2);
+        Type type = FindType(names[0]);
         if (type == null) {
-            return "error: press: no component type " + words[0];
+            return "error: press: no component type " + names[0];
         }
-        Component target = ActiveComponents(type).FirstOrDefault();
+        Component target = ActiveComponents(type).FirstOrDefault(c => names.Length == 1 || c.gameObject.name == names[1]);
         if (target == null) {
             return "error: press: no active " + words[0] + " on screen";
         }
@@ -74,7 +76,7 @@ public static class Commands {
         try {
             object result = method.Invoke(target, values);
             if (method.ReturnType != typeof(void)) {
-                output = words[0] + "." + words[1] + " => " + (result == null ? "null" : result.ToString());
+                output = names[0] + "." + words[1] + " => " + (result == null ? "null" : result.ToString());
             }
         } catch (TargetInvocationException e) {
             Exception inner = e.InnerException != null ? e.InnerException : e;
@@ -146,7 +148,7 @@ public static class Commands {
             values = vals;
             return null;
         }
-        return type.Name + "." + name + " takes no " + (arg == null ? "call without an argument" : "argument \"" + arg + "\"");
+        return type.Name + "." + name + (arg == null ? " needs an argument" : " takes no argument \"" + arg + "\"");
     }
 
     static bool Convert(string text, Type type, out object value) {
@@ -177,7 +179,7 @@ public static class Commands {
     static string Show() {
         StringBuilder sb = new StringBuilder();
         foreach (GameObject root in EngineHost.Roots.ToList()) {
-            if (root != null && root.activeInHierarchy) {
+            if (root != null && Shown(root.transform)) {
                 Write(sb, root.transform, 0, string.Empty);
             }
         }
@@ -188,7 +190,7 @@ public static class Commands {
         string text = TextOf(t.gameObject);
         List<Transform> kids = new List<Transform>();
         foreach (Transform child in t) {
-            if (child.gameObject.activeSelf && HasText(child)) {
+            if (Shown(child) && HasText(child)) {
                 kids.Add(child);
             }
         }
@@ -210,12 +212,18 @@ public static class Commands {
         }
     }
 
+    // Shown: active, not scaled to nothing.
+    static bool Shown(Transform t) {
+        Vector3 s = t.localScale;
+        return t.gameObject.activeSelf && s.x != 0 && s.y != 0;
+    }
+
     static bool HasText(Transform t) {
         if (TextOf(t.gameObject) != null) {
             return true;
         }
         foreach (Transform child in t) {
-            if (child.gameObject.activeSelf && HasText(child)) {
+            if (Shown(child) && HasText(child)) {
                 return true;
             }
         }
@@ -234,9 +242,10 @@ public static class Commands {
                 continue;
             }
             if (c is Text) {
-                text = ((Text)c).text;
+                text = ((Text)c).color.a > 0 ? ((Text)c).text : null;
             } else if (c is TextMesh) {
-                text = ((TextMesh)c).text;
+                MeshRenderer mesh = go.GetComponent<MeshRenderer>();
+                text = ((TextMesh)c).color.a > 0 && (mesh == null || mesh.enabled) ? ((TextMesh)c).text : null;
             } else if (c is tk2dTextMesh) {
                 text = ((tk2dTextMesh)c).text;
             } else if (c is GUIText) {
@@ -244,8 +253,9 @@ public static class Commands {
             } else if (c is InputField) {
                 text = ((InputField)c).text;
             }
+            text = text == null ? null : RichTags.Replace(text, string.Empty).Replace("\n", " / ").Trim();
             if (!string.IsNullOrEmpty(text)) {
-                texts.Add(RichTags.Replace(text, string.Empty).Replace("\n", " / ").Trim());
+                texts.Add(text);
             }
         }
         return texts.Count > 0 ? string.Join(" | ", texts.Distinct()) : null;

@@ -24,7 +24,7 @@ public static class Scene {
     static readonly string[] SkinNames = { "Default", "Ammon", "Furer", "Groovy", "Speedy", "Sigmund", "Space", "Funny" };
 
     // Parts shared between the sections of Build (reset by each Build).
-    static GameObject game, uiRoot, hud, menu, world, character, boostsWindow, rewardCoin;
+    static GameObject game, uiRoot, hud, menu, world, boostsWindow, rewardCoin;
     static Dictionary<string, GameObject> prefabs;
 
     // A new start: the engine emptied, the game's statics as a new process has them, the prefs,
@@ -51,10 +51,12 @@ public static class Scene {
             typeof(ObstaclesController), typeof(Achivments), typeof(AnimationController), typeof(PlayDirector),
             typeof(cutSceneController), typeof(FontsCacheBuilder), typeof(LocalNotificationsController));
         Obj("UIManager", null, typeof(UIManager), typeof(GuiController));
+        // Before the UI: its Start hides the UI (so the UI's own Starts wait for the reveal).
+        GameObject splash = Obj("Splash", null, typeof(SplashScreenInGame));
         World();
         Ui();
         Music();
-        Splash();
+        Splash(splash);
         Obj("ShareIt", null, typeof(ShareItManager));
         Managers();
     }
@@ -77,7 +79,7 @@ public static class Scene {
             GameObject go = Box(Sprite(null, name, typeof(Bonus)), 80, 80);
             Set(go.GetComponent<Bonus>(), "type", type, "flyingCoin", flyingCoin, "flyingCherry", type >= Bonus.BonusType.SPECIAL_BONUS_1 ? flyingSpecial : flyingCherry,
                 "flyingLighter", flyingLighter, "flyingDiamond", flyingDiamond);
-            return prefabs[name] = go;
+            return Prefab(go);
         };
         bonus("Coin", Bonus.BonusType.COIN);
         bonus("Battery", Bonus.BonusType.BATTERY);
@@ -98,7 +100,7 @@ public static class Scene {
 
         // Obstacles, one a location (FOREST, CAVE, CITY, CEMETERY) for each kind.
         Func<string, Type[], GameObject> obstacle = (name, comps) =>
-            prefabs[name] = Box(Sprite(null, name, comps.Concat(new[] { typeof(EnemyCollider) }).ToArray()), 90, 110);
+            Prefab(Box(Sprite(null, name, comps.Concat(new[] { typeof(EnemyCollider) }).ToArray()), 90, 110));
         obstacle("Spike", new Type[0]);
         obstacle("Stalactite", new[] { typeof(Animator), typeof(Stalactite) });
         Set(obstacle("Hand", new[] { typeof(HandObstacle) }).GetComponent<HandObstacle>(), "anim", Obj("Arm", prefabs["Hand"], typeof(Animator)));
@@ -125,6 +127,9 @@ public static class Scene {
         GameObject popup = Obj("TargetPopup", null, typeof(Animator), typeof(UITargetPopup));
         Mesh(popup, "Text", "Run 5000 m!");
         Prefab(popup);
+        foreach (string skin in SkinNames) {
+            Runner(skin);
+        }
         foreach (GameObject prefab in prefabs.Values) {
             EngineHost.MakePrefab(prefab);
         }
@@ -153,7 +158,7 @@ public static class Scene {
             Set(field.GetComponent<SpawnContainer>(), "top", top, "bottom", At(Obj("Bottom", field), 0, BottomLane));
             return field;
         }).ToArray();
-        Set(ground.GetComponent<FieldMover>(), "fields", fields, "fieldWidth", 2048f, "koeff", 5f);
+        Set(ground.GetComponent<FieldMover>(), "fields", fields, "fieldWidth", 2048f);
         Func<string, float, float, float, FieldMover> layer = (name, y, speed, koeff) => {
             GameObject go = At(Obj(name, world, typeof(FieldMover)), 0, y, 10);
             GameObject[] parts = Enumerable.Range(0, 2).Select(i => At(Sprite(go, name + (i + 1)), i * (2048f - 0.25f), 0)).ToArray();
@@ -178,24 +183,24 @@ public static class Scene {
             return set;
         }).ToArray());
         Set(game.GetComponent<Logic>(), "snowParticlesEmitter", Obj("Snow", world, typeof(ParticleSystem)));
+    }
 
-        // The runner: tagged "Character", a trigger box and a body; its animator plays the death
-        // clip whose end calls onDieAnimationEndEvent (CharTmp).
-        character = At(Obj("Character", world, typeof(Animator), typeof(Character), typeof(CharacterLightController), typeof(CharTmp), typeof(BoxCollider2D), typeof(Rigidbody2D)), RunnerX, BottomLane);
-        character.tag = "Character";
-        Box(character, 70, 110);
-        Rigidbody2D body = character.GetComponent<Rigidbody2D>();
-        body.gravityScale = 0;
-        body.isKinematic = true;
-        Animator animator = character.GetComponent<Animator>();
-        animator.AddEvent(DieTrigger(), 1f, "onDieAnimationEndEvent");
-        SpriteRenderer[] sprites = { Sprite(character, "Body", typeof(Animator)).GetComponent<SpriteRenderer>(),
-            Sprite(character, "back hand", typeof(Animator)).GetComponent<SpriteRenderer>(), Sprite(character, "front hand", typeof(Animator)).GetComponent<SpriteRenderer>() };
-        Set(character.GetComponent<Character>(), "animator", animator, "sprites", sprites, "speedDefence", Sprite(character, "SpeedDefence"));
-        Set(character.GetComponent<CharacterLightController>(), "lightMask", Sprite(character, "LightMask"), "lights", new[] { Sprite(character, "Light") });
-        GameObject shadow = Obj("Shadow", character, typeof(Shadow));
-        Sprite(shadow, "ShadowSprite");
-        Sprite(character, "Outfit", typeof(CharacterOutfit), typeof(Animator));
+    // A runner for a skin (Game.characterPrefabs; Game makes each run's runner from it): tagged
+    // "Character", a trigger box, a dynamic body (Game holds it on its lane), the body animator
+    // with CharTmp, whose death clip ends with onDieAnimationEndEvent a second after "die".
+    static GameObject Runner(string skin) {
+        GameObject runner = At(Obj("Runner" + skin, null, typeof(Animator), typeof(Character), typeof(CharacterLightController), typeof(CharTmp),
+            typeof(BoxCollider2D), typeof(Rigidbody2D)), RunnerX - 300, BottomLane);
+        runner.tag = "Character";
+        Box(runner, 70, 110);
+        Animator animator = runner.GetComponent<Animator>();
+        animator.AddEvent(Game.DIE_TRIGGER, 1f, "onDieAnimationEndEvent");
+        GameObject[] sprites = { Sprite(runner, "Body", typeof(Animator)), Sprite(runner, "back hand", typeof(Animator)), Sprite(runner, "front hand", typeof(Animator)) };
+        Set(runner.GetComponent<Character>(), "animator", animator, "sprites", sprites, "speedDefence", Off(Sprite(runner, "SpeedDefence")));
+        Set(runner.GetComponent<CharacterLightController>(), "lightMask", Sprite(runner, "LightMask"), "lights", new[] { Sprite(runner, "Light") });
+        Sprite(Obj("Shadow", runner, typeof(Shadow)), "ShadowSprite");
+        Sprite(runner, "Outfit", typeof(CharacterOutfit), typeof(Animator));
+        return Prefab(runner);
     }
 
     static void Ui() {
@@ -242,7 +247,10 @@ public static class Scene {
         // Turned on by DailyRewards once the day's gift is settled (or at once before the tutorial).
         menu = Off(Obj("MainMenu", uiRoot, typeof(MainMenuController), typeof(Animator)));
         Set(Find<GuiController>(), "moneyCopy", Mesh(menu, "Coins", "0"));
-        Mesh(menu, "BestDistance", "0 m");
+        // The best distance, where MainMenuController has a label for it.
+        if (typeof(MainMenuController).GetField("bestDistanceText") != null) {
+            Set(menu.GetComponent<MainMenuController>(), "bestDistanceText", Mesh(menu, "BestDistance", ""));
+        }
         GameObject play = Obj("PlayButton", menu, typeof(Animator), typeof(AudioSource), typeof(PlaySfx));
         Set(play.GetComponent<PlaySfx>(), "clip", Art<AudioClip>("click"), "sourceObject", play);
         Set(Find<CamerasAnimator>(), "playButtonAnimator", play);
@@ -314,7 +322,7 @@ public static class Scene {
             "bestDictanceTK", Obj("Best", lose, typeof(tk2dTextMesh)), "coinsStatusTK", Obj("Coins", lose, typeof(tk2dTextMesh)));
 
         GameObject levelUp = Window("LevelUpWindow", "LEVEL UP!", typeof(LevelUpWindow));
-        Set(levelUp.GetComponent<LevelUpWindow>(), "text", Mesh(levelUp, "Reward", ""));
+        Set(levelUp.GetComponent<LevelUpWindow>(), "text", Mesh(levelUp, "Coins", ""));
 
         GameObject enoughMoney = Window("NotEnoughCoinsWindow", "NOT ENOUGH COINS");
         GameObject buyFull = Window("BuyFullVersion", null);
@@ -391,12 +399,12 @@ public static class Scene {
                 Label(r, part, "");
             }
             Obj("Avatar", r, typeof(Image));
-            Off(Obj("Me", r));
+            Off(Label(r, "Me", "YOU"));
             return r;
         };
         GameObject noFriends = Off(Label(w, "NotLoggedIn", "LOG IN WITH FACEBOOK TO SEE YOUR FRIENDS"));
         GameObject rename = Obj("Rename", w, typeof(ActivateInput));
-        GameObject self = row(w, "Me");
+        GameObject self = row(w, "MyRow");
         Set(rename.GetComponent<ActivateInput>(), "input", Obj("NameInput", rename, typeof(InputField)), "text", self.transform.Find("Name"));
         Set(w.GetComponent<RankingWindowNew>(), "_items", Enumerable.Range(1, 4).Select(i => row(items, "Row" + i)).ToArray(), "selfUserItem", self,
             "globalsActiveText", Off(Mesh(w, "GlobalTab", "GLOBAL")), "friendsActiveText", Off(Mesh(w, "FriendsTab", "FRIENDS")), "localsActiveText", Off(Mesh(w, "LocalTab", "LOCAL")),
@@ -411,9 +419,12 @@ public static class Scene {
         GameObject w = Window("ShopWindow", "SHOP", typeof(ShopWindow));
         GameObject coinsTab = Obj("CoinPacks", w);
         foreach (string pack in new[] { "140", "800", "1700", "4500" }) {
-            GameObject button = Obj("Pack" + pack, coinsTab, typeof(Button), typeof(UIShopButtonBuy));
-            Mesh(button, "Name", pack + " COINS");
-            Set(button.GetComponent<UIShopButtonBuy>(), "buttonText", Label(button, "Text", "BUY"), "coinsSpriteObject", Sprite(button, "Coin"), "targetProductId", pack);
+            Mesh(coinsTab, "Pack" + pack, pack + " COINS");
+        }
+        // The in-app products' buttons turn SOLD once bought (UIShopButtonBuy).
+        foreach (var product in new[] { ("SpecialOffer", Flags.IN_APP_SPECIAL_OFFER), ("FullVersion", Flags.IN_APP_FULL_VERSION) }) {
+            GameObject button = Obj(product.Item1, coinsTab, typeof(Button), typeof(UIShopButtonBuy));
+            Set(button.GetComponent<UIShopButtonBuy>(), "buttonText", Label(button, "Text", "BUY"), "coinsSpriteObject", Sprite(button, "Coin"), "targetProductId", product.Item2);
         }
         GameObject skinsTab = Obj("Skins", w);
         GameObject[] panels = SkinNames.Select((n, i) => {
@@ -513,7 +524,9 @@ public static class Scene {
         GameObject congratulation = Off(Obj("Congratulation", w));
         Sprite(congratulation, "Reward");
         Mesh(congratulation, "Text", "");
+        // The claim button grows in once a gift is open (DailyRewards.Update scales it).
         GameObject claim = Mesh(w, "Claim", "CLAIM", typeof(Animator));
+        claim.transform.localScale = Vector3.zero;
         GameObject light = Sprite(w, "Light");
         Set(w.GetComponent<DailyRewards>(), "cameraFlex", Find<FlexibleCamera>(), "islands", islands, "giftObjects", gifts,
             "rewardsImages", Arts<Sprite>("reward", 7), "rewardsTexts", new[] { 3, 5, 7, 10, 15, 20, 25 }.Select(n => n + " coins").ToArray(),
@@ -536,8 +549,7 @@ public static class Scene {
     }
 
     // The splash: two logos over the hidden UI; shown once a process.
-    static void Splash() {
-        GameObject splash = Obj("Splash", null, typeof(SplashScreenInGame));
+    static void Splash(GameObject splash) {
         GameObject logos = Obj("Logos", splash);
         GameObject logo2 = Obj("Logo", logos, typeof(RawImage));
         Mesh(logo2, "Text", "(logo)");
@@ -552,7 +564,8 @@ public static class Scene {
         UIManager ui = Find<UIManager>();
         GuiController gui = Find<GuiController>();
         Set(game.GetComponent<Game>(), "logic", game, "guiController", gui, "parallaxController", world, "animationController", game,
-            "character", character, "boostsWindow", boostsWindow, "cameraFlex", Find<FlexibleCamera>());
+            "boostsWindow", boostsWindow, "cameraFlex", Find<FlexibleCamera>(), "characterPrefabs", SkinNames.Select(n => prefabs["Runner" + n]).ToArray(),
+            "bottomY", BottomLane, "topY", TopLane, "runnerX", RunnerX);
         Set(game.GetComponent<Logic>(), "playDirector", game);
         Set(game.GetComponent<GameInit>(), "shopManager", game, "adsManager", game);
         Set(game.GetComponent<BoostsController>(), "redBootsFly", prefabs["StartBootsFly"], "blueBootsFly", prefabs["EndBootsFly"], "shieldFly", prefabs["ShieldFly"]);
@@ -565,11 +578,6 @@ public static class Scene {
         font.font = Art<Font>("font");
         Set(game.GetComponent<FontsCacheBuilder>(), "prebuildFonts", new[] { font });
         Fill(game.GetComponent<SoundManager>());
-    }
-
-    // The trigger that Game.die() sets on the runner's animator to play the death clip.
-    static string DieTrigger() {
-        return "die";
     }
 
     // ---- helpers ----

@@ -26,10 +26,8 @@
 // - dropHeight: how far above the bottom lane the runner drops in from.
 // - flipSpeed, runInSpeed, cameraDropSpeed: units a second of a lane change (and the drop), of the
 //   run in to runnerX, of the camera coming down.
-// - boostTime, boostTimePerLevel: seconds of red boots, blue boots and the speed bonus, plus as many
-//   per upgrade level (UpgradesManager: redBootsCurrent, blueBootsCurrent, coinsCurrent).
-// - shieldTime, shieldTimePerLevel: seconds of the shield boost, plus as many per shieldCurrent level.
-// - trialOfferEveryRuns: a locked skin is offered for one run at the end of every so many runs.
+// - boostTime, boostTimePerLevel: seconds of the speed bonus and of red and blue boots, the boots
+//   plus as many per upgrade level (UpgradesManager: redBootsCurrent, blueBootsCurrent).
 // Animator triggers (Character.animator): "die" (the death clip; its end event calls
 // CharTmp.onDieAnimationEndEvent -> onFinallyDied) and "run" (running again after a revive).
 using System.Collections;
@@ -48,8 +46,7 @@ public class Game : MonoBehaviour {
 
     public static Game instance;
     public static string version = "1.0";
-    // Kept across scene loads: a run shows its HUD (GuiController.gui, UIManager.MainGameUI) while
-    // it is set; SaveManager.DeleteSaves sets it.
+    // SaveManager.DeleteSaves sets it; nothing reads it.
     public static bool enableUI = true;
 
     public Logic logic;
@@ -70,9 +67,6 @@ public class Game : MonoBehaviour {
     public float cameraDropSpeed = 1000f;
     public float boostTime = 3f;
     public float boostTimePerLevel = 1f;
-    public float shieldTime = 10f;
-    public float shieldTimePerLevel = 2f;
-    public int trialOfferEveryRuns = 3;
 
     [HideInInspector]
     public GameObjectPosition position = GameObjectPosition.Bottom;
@@ -100,7 +94,6 @@ public class Game : MonoBehaviour {
 
     bool runPending;
     bool logicStarted;
-    int runsCount;
     int sprints;
     float speedBeforeSprint;
     int offeredSkin = -1;
@@ -233,7 +226,6 @@ public class Game : MonoBehaviour {
 
     // A new run's runner drops in and runs in; hits do not count until the run begins.
     void PrepareRun() {
-        runsCount++;
         runPending = true;
         logicStarted = false;
         Logic.indexCutScen = 0;
@@ -284,9 +276,9 @@ public class Game : MonoBehaviour {
     // The boosts window closes with the HUD not shown (the first run, or the tutorial's drop ended).
     public void StartGameAfterWindow() {
         UIManager ui = UIManager.instant;
-        guiController.gui.SetActive(enableUI);
+        guiController.gui.SetActive(true);
         if (TutorialCompleted == 1) {
-            ui.MainGameUI.SetActive(enableUI);
+            ui.MainGameUI.SetActive(true);
             ui.ShowPauseButton();
         } else {
             ui.altPause.SetActive(true);
@@ -326,21 +318,11 @@ public class Game : MonoBehaviour {
         if (BoostsController.instance.redBootsUsed) {
             StartCoroutine(StartBoots());
         }
-        if (BoostsController.instance.shieldUsed) {
-            StartCoroutine(Shield());
-        }
-    }
-
-    // Seconds of a boost at an upgrade level; a skin that brings the boost (ShopManager's extra
-    // segment) counts one level more.
-    float BoostSeconds(int level, bool skinBrings) {
-        return boostTime + boostTimePerLevel * (level + (skinBrings ? 1 : 0));
     }
 
     IEnumerator StartBoots() {
-        int skin = ShopManager.main.choosenSkin;
         startBootsUsing = true;
-        yield return Sprint(BoostSeconds(UpgradesManager.instance.redBootsCurrent, skin == 4 || skin == 7));
+        yield return Sprint(boostTime + boostTimePerLevel * UpgradesManager.instance.redBootsCurrent);
         startBootsUsing = false;
     }
 
@@ -350,19 +332,18 @@ public class Game : MonoBehaviour {
     }
 
     IEnumerator FinalBoots() {
-        int skin = ShopManager.main.choosenSkin;
         finalBootsUsing = true;
-        yield return Sprint(BoostSeconds(UpgradesManager.instance.blueBootsCurrent, skin == 4 || skin == 1));
+        yield return Sprint(boostTime + boostTimePerLevel * UpgradesManager.instance.blueBootsCurrent);
         finalBootsUsing = false;
     }
 
     // The SPEED bonus (Logic starts it on itself).
     public IEnumerator SpeedBonus() {
-        yield return Sprint(BoostSeconds(UpgradesManager.instance.coinsCurrent, false));
+        yield return Sprint(boostTime);
     }
 
-    // At top speed for the given seconds of unpaused time; Logic holds the speed while bootsUsing.
-    // Sprints may overlap: the last to end gives the speed back and a short invulnerability.
+    // At top speed for the given seconds of unpaused time (Logic holds the speed while bootsUsing);
+    // sprints may overlap: the last to end gives the speed back.
     IEnumerator Sprint(float seconds) {
         if (sprints++ == 0) {
             speedBeforeSprint = logic._currentSpeed;
@@ -380,7 +361,6 @@ public class Game : MonoBehaviour {
             bootsUsing = false;
             ShowSpeedDefence(false);
             logic._currentSpeed = speedBeforeSprint;
-            logic.MakeInvulnerableOutside();
         }
     }
 
@@ -389,21 +369,6 @@ public class Game : MonoBehaviour {
         if (c != null && c.speedDefence != null) {
             c.speedDefence.enabled = show;
         }
-    }
-
-    // The shield boost (bought, or skin 5's): one hit is absorbed (Logic.onEnemyCollide), or it
-    // wears off.
-    IEnumerator Shield() {
-        Logic.sigmundDefence = true;
-        float seconds = shieldTime + shieldTimePerLevel * UpgradesManager.instance.shieldCurrent;
-        while (seconds > 0f && Logic.sigmundDefence) {
-            if (!isPaused) {
-                seconds -= Time.deltaTime;
-            }
-            yield return null;
-        }
-        Logic.sigmundDefence = false;
-        BoostsController.instance.shieldUsed = false;
     }
 
     // Logic.onEnemyCollide has stopped the run (animators frozen, coins and best saved).
@@ -502,9 +467,9 @@ public class Game : MonoBehaviour {
         StartCoroutine(Drop());
     }
 
-    // At most every trialOfferEveryRuns-th run end, with a skin still locked and no trial on.
+    // A run end offers a skin still locked, while no trial is on.
     public bool OfferTrialCharacter() {
-        if (trialSkin >= 0 || TutorialCompleted != 1 || trialOfferEveryRuns <= 0 || runsCount % trialOfferEveryRuns != 0) {
+        if (trialSkin >= 0) {
             return false;
         }
         List<int> locked = new List<int>();

@@ -121,12 +121,16 @@ public class LevelWindow : MonoBehaviour
 			EnableProgresPercent();
 		}
 		else
+		{
+			// A hidden window still takes the new progress, so a level-up shown by another window
+			// (progress back to 0) ends its queued animation instead of levelling up again.
+			currentProgress = num;
 			if(Achivments.main.taskSkiped)
 				{
-					currentProgress = num;
 					// The delay gives the window time to become active before cells are shown.
 					Invoke("UpdateProgressAfterSkip",0.5f);
 				}
+		}
 
 
 

@@ -13,7 +13,19 @@ public class MainMenuController : MonoBehaviour {
         menu
     }
 
-    public static MainMenuController main;
+    static MainMenuController instance;
+
+    // The menu's controller. The menu starts hidden (DailyRewards shows it), so before its Awake
+    // it is found through the menu object GuiController holds: the back key may come first.
+    public static MainMenuController main {
+        get {
+            if (instance == null && Game.instance != null && Game.instance.guiController != null) {
+                instance = Game.instance.guiController.MainMenu.GetComponent<MainMenuController>();
+            }
+            return instance;
+        }
+        set { instance = value; }
+    }
     public static MisionWindowOpened misionWindowOpened = MisionWindowOpened.menu;
 
     // Where UIManager puts the in-game mission window.

@@ -133,9 +133,9 @@ public class OutrunFriend : MonoBehaviour
         // Always true right after the reset above.
         if (friendsRecord == -1)
         {
-            if (!TestNetworckConnetion.isConnected)
+            if (!TestNetworckConnetion.isConnected || friendUserRank == null)
             {
-                // Offline, the player's own best distance is used as the target.
+                // Offline, or with no friend to chase, the player's own best distance is the target.
                 friendsRecord = (int)Logic._bestDistance;
             }
         }

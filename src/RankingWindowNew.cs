@@ -426,8 +426,8 @@ public class RankingWindowNew : MonoBehaviour
 					haveMyTopInList = true;
 
                 // Set for every item, so the last item on the page decides. With _count 10, a last
-                // rank of 9 hides it.
-                arrowRight.gameObject.SetActive(_ranks [i].Rank >= _count - 1 ? false : true);
+                // rank of 10 hides it.
+                arrowRight.gameObject.SetActive(_ranks [i].Rank >= _count ? false : true);
                 ShowUserRankInItem(_ranks [i], _items [i]);
 			}
 

@@ -650,7 +650,8 @@ public class UIManager : MonoBehaviour
                 MainMenuController.misionWindowOpened = MainMenuController.MisionWindowOpened.tutorial;
                 SkipTutorialButton.SetActive(false);
 				TutorialCompletedWindowScript.Deactive(false, -555f);
-				UnPause();
+				window = missionWindowOnStart;
+				Invoke("IvokeWindow", 0.5f);
 				return;
 			}
 			else

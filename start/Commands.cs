@@ -15,7 +15,7 @@ public static class Commands {
     // Runs one command line and returns what it prints (empty for none; errors start with "error:").
     public static string Execute(string line) {
         string[] words = (line ?? string.Empty).Trim().Split(new[] { ' ', '\t' }, 2, StringSplitOptions.RemoveEmptyEntries);
-        if (words.Length == 0 || words[0].StartsWith("#")) {
+        if (words.Length == 0) {
             return string.Empty;
         }
         string rest = words.Length > 1 ? words[1].Trim() : string.Empty;
@@ -74,10 +74,7 @@ public static class Commands {
         }
         string output = string.Empty;
         try {
-            object result = method.Invoke(target, values);
-            if (method.ReturnType != typeof(void)) {
-                output = names[0] + "." + words[1] + " => " + (result == null ? "null" : result.ToString());
-            }
+            method.Invoke(target, values);
         } catch (TargetInvocationException e) {
             Exception inner = e.InnerException != null ? e.InnerException : e;
             Console.Error.WriteLine(inner);
@@ -108,70 +105,33 @@ public static class Commands {
         }
     }
 
-    // Picks the method named name that takes no parameter (no ARG) or one that ARG converts to.
+    // Picks the method named name that takes no parameter (no ARG; an optional one keeps its
+    // default) or one that ARG converts to (string, bool, number: what a button's click can pass).
     static string Bind(Type type, string name, string arg, out MethodInfo method, out object[] values) {
         method = null;
         values = null;
-        List<MethodInfo> candidates = new List<MethodInfo>();
-        for (Type t = type; t != null && t != typeof(object); t = t.BaseType) {
-            candidates.AddRange(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                .Where(m => m.Name == name && !m.IsGenericMethodDefinition));
-        }
-        if (candidates.Count == 0) {
+        MethodInfo[] candidates = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+            .Where(m => m.Name == name && m.GetParameters().Length <= 1).ToArray();
+        if (candidates.Length == 0) {
             return "no method " + type.Name + "." + name;
         }
         foreach (MethodInfo m in candidates) {
             ParameterInfo[] ps = m.GetParameters();
-            int required = ps.Count(p => !p.IsOptional);
-            object[] vals = new object[ps.Length];
-            if (arg == null) {
-                if (required > 0) {
+            try {
+                if (arg == null && (ps.Length == 0 || ps[0].IsOptional)) {
+                    values = ps.Select(p => p.DefaultValue).ToArray();
+                } else if (arg != null && ps.Length == 1) {
+                    values = new[] { System.Convert.ChangeType(arg, ps[0].ParameterType, CultureInfo.InvariantCulture) };
+                } else {
                     continue;
                 }
-                for (int i = 0; i < ps.Length; i++) {
-                    vals[i] = ps[i].DefaultValue;
-                }
-            } else {
-                if (ps.Length == 0 || required > 1) {
-                    continue;
-                }
-                object value;
-                if (!Convert(arg, ps[0].ParameterType, out value)) {
-                    continue;
-                }
-                vals[0] = value;
-                for (int i = 1; i < ps.Length; i++) {
-                    vals[i] = ps[i].DefaultValue;
-                }
+            } catch (Exception) {
+                continue;
             }
             method = m;
-            values = vals;
             return null;
         }
         return type.Name + "." + name + (arg == null ? " needs an argument" : " takes no argument \"" + arg + "\"");
-    }
-
-    static bool Convert(string text, Type type, out object value) {
-        value = null;
-        try {
-            if (type == typeof(string)) {
-                value = text;
-            } else if (type.IsEnum) {
-                int number;
-                value = int.TryParse(text, out number) ? Enum.ToObject(type, number) : Enum.Parse(type, text, true);
-            } else if (type == typeof(bool)) {
-                value = text == "1" || bool.Parse(text == "0" ? "false" : text);
-            } else if (type == typeof(char)) {
-                value = text[0];
-            } else if (type.IsPrimitive || type == typeof(decimal)) {
-                value = System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
-            } else {
-                return false;
-            }
-            return true;
-        } catch (Exception) {
-            return false;
-        }
     }
 
     // show: the active objects that hold or contain a visible text, as an indented tree; a chain of
@@ -212,10 +172,11 @@ public static class Commands {
         }
     }
 
-    // Shown: active, not scaled to nothing.
+    // Shown: active, not scaled to nothing, no Mask switched on (the ranking window masks an empty row).
     static bool Shown(Transform t) {
         Vector3 s = t.localScale;
-        return t.gameObject.activeSelf && s.x != 0 && s.y != 0;
+        Mask mask = t.GetComponent<Mask>();
+        return t.gameObject.activeSelf && s.x != 0 && s.y != 0 && (mask == null || !mask.enabled);
     }
 
     static bool HasText(Transform t) {
@@ -232,7 +193,8 @@ public static class Commands {
 
     static readonly Regex RichTags = new Regex("</?(color|b|i|size)(=[^>]*)?>");
 
-    // The object's visible texts (Text, TextMesh, tk2dTextMesh, GUIText, InputField), or null.
+    // The object's visible texts (Text, TextMesh, tk2dTextMesh, InputField), or null.
+
     static string TextOf(GameObject go) {
         List<string> texts = new List<string>();
         foreach (Component c in go.GetComponents<Component>()) {
@@ -248,8 +210,6 @@ public static class Commands {
                 text = ((TextMesh)c).color.a > 0 && (mesh == null || mesh.enabled) ? ((TextMesh)c).text : null;
             } else if (c is tk2dTextMesh) {
                 text = ((tk2dTextMesh)c).text;
-            } else if (c is GUIText) {
-                text = ((GUIText)c).text;
             } else if (c is InputField) {
                 text = ((InputField)c).text;
             }

@@ -246,19 +246,14 @@ public static class Scene {
     static void MainMenu() {
         // Turned on by DailyRewards once the day's gift is settled (or at once before the tutorial).
         menu = Off(Obj("MainMenu", uiRoot, typeof(MainMenuController), typeof(Animator)));
-        Set(Find<GuiController>(), "moneyCopy", Mesh(menu, "Coins", "0"));
-        // The best distance, where MainMenuController has a label for it.
-        if (typeof(MainMenuController).GetField("bestDistanceText") != null) {
-            Set(menu.GetComponent<MainMenuController>(), "bestDistanceText", Mesh(menu, "BestDistance", ""));
-        }
+        // The menu's missions panel (a LevelWindow in Achivments.windows): level, tasks, the best
+        // distance and the coins, whose label GuiController keeps too (moneyCopy).
+        Set(Find<GuiController>(), "moneyCopy", MissionWindow("Missions", menu).transform.Find("Coins"));
         GameObject play = Obj("PlayButton", menu, typeof(Animator), typeof(AudioSource), typeof(PlaySfx));
         Set(play.GetComponent<PlaySfx>(), "clip", Art<AudioClip>("click"), "sourceObject", play);
         Set(Find<CamerasAnimator>(), "playButtonAnimator", play);
         Obj("MissionsButton", menu, typeof(EnableOnTutorialComplete));
-        GameObject music = Obj("musicButton", menu, typeof(SoundOffEffect));
-        GameObject sfx = Obj("sfxButton", menu, typeof(SoundOffEffect));
-        Set(music.GetComponent<SoundOffEffect>(), "offEffect", Sprite(music, "Off"));
-        Set(sfx.GetComponent<SoundOffEffect>(), "offEffect", Sprite(sfx, "Off"));
+        GameObject music = SoundToggle("musicButton", menu), sfx = SoundToggle("sfxButton", menu);
         GameObject shopButton = Obj("ShopButton", menu);
         GameObject moreGames = Obj("MoreGames", menu, typeof(MoreGames));
         MoreGamesOn(moreGames, 0, null);
@@ -272,7 +267,15 @@ public static class Scene {
         Set(Find<GuiController>(), "MainMenu", menu);
     }
 
+    // A music or sfx button whose "Off" mark SoundOffEffect shows while the sound is off.
+    static GameObject SoundToggle(string name, GameObject parent) {
+        GameObject go = Obj(name, parent, typeof(SoundOffEffect));
+        Set(go.GetComponent<SoundOffEffect>(), "offEffect", Sprite(go, "Off"));
+        return go;
+    }
+
     static void MoreGamesOn(GameObject go, int type, GameObject fade) {
+
         Set(go.GetComponent<MoreGames>(), "type", type, "mainObject", Obj("Panel", go), "iconObject", Sprite(go, "Icon"), "fade", fade,
             "icons", Arts<Sprite>("game", 2), "urls", new[] { "http://127.0.0.1/game1", "http://127.0.0.1/game2" },
             "androidUrls", new string[0], "iosUrls", new string[0]);
@@ -303,10 +306,7 @@ public static class Scene {
             "levelObjects", pages[5], "parallax1", pages[6], "parallax2", pages[7], "lightMask", pages[8], "misc", pages[9], "windows", pages);
 
         GameObject pause = Window("PauseWindow", "PAUSE");
-        GameObject musicPause = Obj("musicButtonPause", pause, typeof(SoundOffEffect));
-        GameObject sfxPause = Obj("sfxButtonPause", pause, typeof(SoundOffEffect));
-        Set(musicPause.GetComponent<SoundOffEffect>(), "offEffect", Sprite(musicPause, "Off"));
-        Set(sfxPause.GetComponent<SoundOffEffect>(), "offEffect", Sprite(sfxPause, "Off"));
+        GameObject musicPause = SoundToggle("musicButtonPause", pause), sfxPause = SoundToggle("sfxButtonPause", pause);
         GameObject pauseCoins = Mesh(pause, "Coins", "0", typeof(MoneyLaybel));
         Set(pauseCoins.GetComponent<MoneyLaybel>(), "text", pauseCoins);
         GameObject moreGamesPause = Obj("MoreGamesPause", pause, typeof(MoreGames));
@@ -314,7 +314,7 @@ public static class Scene {
 
         GameObject mission = MissionWindow("MissionWindow");
         GameObject missionOnStart = MissionWindow("MissionWindowOnStart");
-        Set(game.GetComponent<Achivments>(), "windows", new[] { mission, missionOnStart });
+        Set(game.GetComponent<Achivments>(), "windows", new[] { mission, missionOnStart, menu.transform.Find("Missions").gameObject });
 
         GameObject saveMe = SaveMeWindow(ui);
         GameObject lose = Window("LoseWindow", "GAME OVER", typeof(ReviveWindowController));
@@ -359,10 +359,10 @@ public static class Scene {
         return w;
     }
 
-    // The missions (LevelWindow): level, best, coins, the three tasks with their skip (SKIP) and
-    // done marks, and the progress bar of 11 cells.
-    static GameObject MissionWindow(string name) {
-        GameObject w = Window(name, "MISSIONS", typeof(LevelWindow));
+    // The missions (LevelWindow; a window, or a panel on panelOf): level, best, coins, the three
+    // tasks with their skip (SKIP) and done marks, and the progress bar of 11 cells.
+    static GameObject MissionWindow(string name, GameObject panelOf = null) {
+        GameObject w = panelOf == null ? Window(name, "MISSIONS", typeof(LevelWindow)) : Obj(name, panelOf, typeof(LevelWindow));
         List<object> fields = new List<object> { "currentLv", Mesh(w, "Level", "1"), "nextLv", Mesh(w, "NextLevel", "2"),
             "currentDistance", Mesh(w, "Best", "0m"), "coinsStatus", Mesh(w, "Coins", "0"), "fadeBack", Sprite(w, "Fade") };
         for (int i = 1; i <= 3; i++) {
@@ -443,6 +443,7 @@ public static class Scene {
             "ammonLevelText", Label(panels[1], "LevelNeeded", "REACH LEVEL 4"), "funnyLevelText", Label(panels[7], "LevelNeeded", "REACH LEVEL 6"),
             "invitedFriendsText", Label(w, "InvitedFriends", "") };
         GameObject upgradesTab = Off(Obj("Upgrades", w));
+        // ShopManager reads the upgrade prices from these inspector arrays; src holds no values, so these are placeholders.
         int[] prices = { 100, 200, 400, 800, 1600 };
         foreach (var up in new[] { ("red_boots", "redBoots", "RedBoots"), ("blue_boots", "blueBoots", "BlueBoots"), ("coins", "coins", "Coins"), ("shield", "shield", "Shield") }) {
             GameObject u = Obj(up.Item3, upgradesTab);

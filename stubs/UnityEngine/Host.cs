@@ -469,14 +469,7 @@ namespace UnityEngine {
             invokes.Add(new InvokeEntry { owner = owner, name = name, at = time + delay, repeat = repeat });
         }
 
-        internal static void CancelInvokes(MonoBehaviour owner, string name) {
-            foreach (var e in invokes) if (e.owner == (object)owner && (name == null || e.name == name)) e.cancelled = true;
-        }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string name) {
-            foreach (var e in invokes) if (!e.cancelled && e.owner == (object)owner && (name == null || e.name == name)) return true;
-            return false;
-        }
 
         static void RunInvokes() {
             var due = invokes.FindAll(e => !e.cancelled && time + 1e-6 >= e.at);
@@ -580,15 +573,10 @@ namespace UnityEngine {
         // ---- input ----
         internal static bool IsKeyDown(KeyCode k) { return downKeys.Contains(k); }
         internal static bool IsMouseDown(int b) { return downMouse.Contains(b); }
-        internal static bool AnyDown { get { return downKeys.Count > 0 || downMouse.Count > 0; } }
     }
 
     public class MissingReferenceException : Exception {
         public MissingReferenceException(string message) : base(message) { }
-    }
-    public class UnityException : Exception {
-        public UnityException() { }
-        public UnityException(string message) : base(message) { }
     }
 
     /// <summary>Instantiate: copies of objects with their children and components, references inside remapped.</summary>

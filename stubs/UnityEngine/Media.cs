@@ -9,10 +9,6 @@ namespace UnityEngine {
     public class Camera : Behaviour {
         public float orthographicSize = 5f;
         public bool orthographic = true;
-        public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
-        public int cullingMask = -1;
-        public Rect rect = new Rect(0, 0, 1, 1);
         float aspectValue = -1;
 
         /// <summary>The first enabled camera on an active object tagged MainCamera.</summary>
@@ -22,14 +18,7 @@ namespace UnityEngine {
                 return null;
             }
         }
-        public static Camera current { get { return main; } }
-        public static Camera[] allCameras { get { return new List<Camera>(EngineHost.LiveComponents<Camera>()).ToArray(); } }
-        public static int allCamerasCount { get { return allCameras.Length; } }
         public float aspect { get { return aspectValue > 0 ? aspectValue : (float)Screen.width / Screen.height; } set { aspectValue = value; } }
-        public void ResetAspect() { aspectValue = -1; }
-        public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
-        public Rect pixelRect { get { return new Rect(0, 0, Screen.width, Screen.height); } }
         float UnitsPerPixel { get { return 2f * orthographicSize / Screen.height; } }
 
         /// <summary>Orthographic: camera position + (screen - half screen) * (2 * orthographicSize / screen height); z = camera z + screen z.</summary>
@@ -38,16 +27,6 @@ namespace UnityEngine {
             float k = UnitsPerPixel;
             return new Vector3(c.x + (p.x - Screen.width / 2f) * k, c.y + (p.y - Screen.height / 2f) * k, c.z + p.z);
         }
-        public Vector3 WorldToScreenPoint(Vector3 p) {
-            Vector3 c = transform.position;
-            float k = UnitsPerPixel;
-            return new Vector3((p.x - c.x) / k + Screen.width / 2f, (p.y - c.y) / k + Screen.height / 2f, p.z - c.z);
-        }
-        public Vector3 ViewportToWorldPoint(Vector3 p) { return ScreenToWorldPoint(ViewportToScreenPoint(p)); }
-        public Vector3 WorldToViewportPoint(Vector3 p) { return ScreenToViewportPoint(WorldToScreenPoint(p)); }
-        public Vector3 ViewportToScreenPoint(Vector3 p) { return new Vector3(p.x * Screen.width, p.y * Screen.height, p.z); }
-        public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
-        public void Render() { }
 
         /// <summary>The world rect the camera shows (orthographic).</summary>
         internal Rect ViewRect() {
@@ -62,9 +41,6 @@ namespace UnityEngine {
         [SerializeField] Material m_Material;
         [NonSerialized] bool ownMaterial;
         [NonSerialized] internal bool visibleState;
-        public int sortingOrder, sortingLayerID;
-        public string sortingLayerName = "Default";
-        public bool receiveShadows;
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         /// <summary>The renderer's own copy of the shared material (made on first use, as in Unity).</summary>
@@ -78,10 +54,6 @@ namespace UnityEngine {
             }
             set { m_Material = value; ownMaterial = true; }
         }
-        public Material sharedMaterial { get { return m_Material; } set { m_Material = value; ownMaterial = false; } }
-        public Material[] materials { get { return new[] { material }; } set { material = value != null && value.Length > 0 ? value[0] : null; } }
-        public Material[] sharedMaterials { get { return new[] { m_Material }; } set { sharedMaterial = value != null && value.Length > 0 ? value[0] : null; } }
-        public bool isVisible { get { return visibleState; } }
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
         /// <summary>OnBecameVisible / OnBecameInvisible when a renderer's bounds enter or leave every camera's view.</summary>
@@ -105,7 +77,6 @@ namespace UnityEngine {
     public class SpriteRenderer : Renderer {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
         public override Bounds bounds {
             get {
                 Vector3 p = transform.position;
@@ -121,13 +92,10 @@ namespace UnityEngine {
     public class ParticleSystemRenderer : Renderer { }
 
     public class Shader : Object {
-        public static Shader Find(string name) { return new Shader { name = name }; }
-        public static int PropertyToID(string name) { return name.GetHashCode(); }
     }
 
     public class Material : Object {
         Dictionary<string, Color> colors = new Dictionary<string, Color>();
-        Dictionary<string, float> floats = new Dictionary<string, float>();
         Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
         public Shader shader;
         public int renderQueue = 2000;
@@ -140,45 +108,27 @@ namespace UnityEngine {
             shader = source.shader; name = source.name; renderQueue = source.renderQueue;
             mainTextureOffset = source.mainTextureOffset; mainTextureScale = source.mainTextureScale;
             colors = new Dictionary<string, Color>(source.colors);
-            floats = new Dictionary<string, float>(source.floats);
             textures = new Dictionary<string, Texture>(source.textures);
         }
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+        public Color color { set { SetColor("_Color", value); } }
         public void SetColor(string name, Color value) { colors[name] = value; }
-        public Color GetColor(string name) { return colors.TryGetValue(name, out var c) ? c : Color.white; }
-        public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { return floats.TryGetValue(name, out var f) ? f : 0f; }
-        public void SetInt(string name, int value) { floats[name] = value; }
-        public int GetInt(string name) { return (int)GetFloat(name); }
         public void SetTexture(string name, Texture t) { textures[name] = t; }
         public Texture GetTexture(string name) { return textures.TryGetValue(name, out var t) ? t : null; }
-        public bool HasProperty(string name) { return true; }
-        public void CopyPropertiesFromMaterial(Material m) {
-            colors = new Dictionary<string, Color>(m.colors);
-            floats = new Dictionary<string, float>(m.floats);
-            textures = new Dictionary<string, Texture>(m.textures);
-        }
     }
 
     public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, BGRA32 = 14, ETC_RGB4 = 34 }
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
 
     public class Texture : Object {
         internal int w = 2, h = 2;
         public virtual int width { get { return w; } set { w = value; } }
         public virtual int height { get { return h; } set { h = value; } }
-        public FilterMode filterMode = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode;
-        public int anisoLevel = 1;
     }
 
     /// <summary>Holds a pixel buffer (row 0 at the bottom); EncodeToPNG writes a real PNG of it.</summary>
     public class Texture2D : Texture {
         Color[] pixels;
         public TextureFormat format = TextureFormat.RGBA32;
-        public int mipmapCount { get { return 1; } }
 
         internal Texture2D() : this(2, 2) { }
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
@@ -187,49 +137,15 @@ namespace UnityEngine {
             this.format = format;
             pixels = new Color[w * h];
         }
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear) : this(width, height, format, mipmap) { }
 
-        public static Texture2D whiteTexture { get { var t = new Texture2D(4, 4); t.Fill(Color.white); return t; } }
-        public static Texture2D blackTexture { get { var t = new Texture2D(4, 4); t.Fill(Color.black); return t; } }
-        void Fill(Color c) { for (int i = 0; i < pixels.Length; i++) pixels[i] = c; }
 
-        public Color GetPixel(int x, int y) {
-            x = Mathf.Clamp(x, 0, w - 1); y = Mathf.Clamp(y, 0, h - 1);
-            return pixels[y * w + x];
-        }
-        public Color GetPixelBilinear(float u, float v) { return GetPixel((int)(u * w), (int)(v * h)); }
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = c; }
-        public Color[] GetPixels() { return (Color[])pixels.Clone(); }
-        public Color[] GetPixels(int x, int y, int bw, int bh) {
-            var r = new Color[bw * bh];
-            for (int j = 0; j < bh; j++) for (int i = 0; i < bw; i++) r[j * bw + i] = GetPixel(x + i, y + j);
-            return r;
-        }
-        public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
-        public void SetPixels(int x, int y, int bw, int bh, Color[] colors) {
-            for (int j = 0; j < bh; j++) for (int i = 0; i < bw; i++) SetPixel(x + i, y + j, colors[j * bw + i]);
-        }
-        public Color32[] GetPixels32() { var r = new Color32[pixels.Length]; for (int i = 0; i < r.Length; i++) r[i] = pixels[i]; return r; }
-        public void SetPixels32(Color32[] colors) { for (int i = 0; i < Math.Min(colors.Length, pixels.Length); i++) pixels[i] = colors[i]; }
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-        public bool Resize(int width, int height) { w = Math.Max(1, width); h = Math.Max(1, height); pixels = new Color[w * h]; return true; }
         /// <summary>Reads from the screen, which is blank (black) here.</summary>
         public void ReadPixels(Rect source, int destX, int destY) {
             for (int j = 0; j < (int)source.height; j++)
                 for (int i = 0; i < (int)source.width; i++) SetPixel(destX + i, destY + j, Color.black);
         }
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { ReadPixels(source, destX, destY); }
-        /// <summary>Reads the size from a PNG header; the pixels stay blank.</summary>
-        public bool LoadImage(byte[] data) {
-            if (data == null || data.Length < 24 || data[0] != 0x89 || data[1] != (byte)'P') return false;
-            int width = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];
-            int height = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
-            Resize(width, height);
-            return true;
-        }
-        public bool LoadImage(byte[] data, bool markNonReadable) { return LoadImage(data); }
 
         public byte[] EncodeToPNG() {
             bool alpha = format != TextureFormat.RGB24 && format != TextureFormat.RGB565 && format != TextureFormat.ETC_RGB4 && format != TextureFormat.DXT1;
@@ -260,7 +176,6 @@ namespace UnityEngine {
                 return png.ToArray();
             }
         }
-        public byte[] EncodeToJPG(int quality = 75) { return EncodeToPNG(); }
 
         static void BigEndian(byte[] b, int o, uint v) { b[o] = (byte)(v >> 24); b[o + 1] = (byte)(v >> 16); b[o + 2] = (byte)(v >> 8); b[o + 3] = (byte)v; }
         static void Chunk(Stream s, string type, byte[] data) {
@@ -292,7 +207,6 @@ namespace UnityEngine {
         }
     }
 
-    public enum SpriteMeshType { FullRect = 0, Tight = 1 }
 
     public class Sprite : Object {
         public Texture2D texture;
@@ -300,12 +214,6 @@ namespace UnityEngine {
         /// <summary>In pixels, as in Unity.</summary>
         public Vector2 pivot;
         public float pixelsPerUnit = 100f;
-        public Bounds bounds {
-            get {
-                Vector2 size = rect.size / pixelsPerUnit, centre = (rect.size / 2f - pivot) / pixelsPerUnit;
-                return new Bounds(centre, size);
-            }
-        }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) {
             return new Sprite {
@@ -314,118 +222,65 @@ namespace UnityEngine {
                 name = texture != null ? texture.name : "Sprite"
             };
         }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude) { return Create(texture, rect, pivot, pixelsPerUnit); }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType) { return Create(texture, rect, pivot, pixelsPerUnit); }
     }
 
     public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
-    public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
-    public enum TextAlignment { Left = 0, Center = 1, Right = 2 }
 
     public class Font : Object {
         public Material material;
         public int fontSize = 16;
         public bool dynamic = true;
-        public string[] fontNames = new string[0];
-        public static event Action<Font> textureRebuilt;
         public Font() { }
         public Font(string name) { this.name = name; }
-        public void RequestCharactersInTexture(string characters) { }
-        public void RequestCharactersInTexture(string characters, int size) { }
         public void RequestCharactersInTexture(string characters, int size, FontStyle style) { }
-        public bool HasCharacter(char c) { return true; }
-        public static string[] GetOSInstalledFontNames() { return new string[0]; }
-        public static Font CreateDynamicFontFromOSFont(string fontname, int size) { return new Font(fontname) { fontSize = size }; }
-        internal static void Rebuilt(Font f) { if (textureRebuilt != null) textureRebuilt(f); }
     }
 
     [RequireComponent(typeof(MeshRenderer))]
     public class TextMesh : Component {
         public string text = "";
         public Color color = Color.white;
-        public Font font;
-        public int fontSize;
-        public FontStyle fontStyle;
-        public float characterSize = 1f, lineSpacing = 1f, offsetZ, tabSize = 4f;
-        public TextAnchor anchor = TextAnchor.UpperLeft;
-        public TextAlignment alignment;
-        public bool richText = true;
     }
 
     public class GUIElement : Behaviour { }
     public class GUIText : GUIElement {
         public string text = "";
         [SerializeField] Material m_Material;
-        public Color color = Color.white;
-        public Font font;
-        public int fontSize;
-        public FontStyle fontStyle;
-        public TextAnchor anchor;
-        public TextAlignment alignment;
-        public Vector2 pixelOffset;
-        public float lineSpacing = 1f;
-        public bool richText = true;
         public Material material { get { return m_Material ?? (m_Material = new Material((Shader)null)); } set { m_Material = value; } }
     }
 
-    public enum AudioClipLoadType { DecompressOnLoad = 0, CompressedInMemory = 1, Streaming = 2 }
-    public enum AudioDataLoadState { Unloaded = 0, Loading = 1, Loaded = 2, Failed = 3 }
 
     public class AudioClip : Object {
         public int samples = 44100, frequency = 44100, channels = 1;
         public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
-        public AudioClipLoadType loadType;
-        public AudioDataLoadState loadState { get { return AudioDataLoadState.Loaded; } }
-        public bool LoadAudioData() { return true; }
-        public bool UnloadAudioData() { return true; }
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) {
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
-        }
     }
 
     /// <summary>Plays nothing; isPlaying is true from Play until Stop/Pause or the clip's length (real time) unless it loops.</summary>
     public class AudioSource : Behaviour {
         public AudioClip clip;
-        public bool loop, mute, playOnAwake = true, bypassEffects, ignoreListenerVolume, ignoreListenerPause;
-        public float volume = 1f, pitch = 1f, panStereo, spatialBlend, minDistance = 1f, maxDistance = 500f, dopplerLevel = 1f;
-        public int priority = 128;
+        public bool loop, playOnAwake = true;
+        public float volume = 1f;
         [NonSerialized] bool playing;
         [NonSerialized] float startedAt;
         [NonSerialized] float pausedTime;
-        public bool isPlaying { get { return playing && clip != null && (loop || Time.unscaledTime - startedAt < clip.length); } }
         public float time {
             get { return !playing || clip == null ? pausedTime : loop && clip.length > 0 ? (Time.unscaledTime - startedAt) % clip.length : Math.Min(clip.length, Time.unscaledTime - startedAt); }
             set { startedAt = Time.unscaledTime - value; pausedTime = value; }
         }
         public void Play() { if (clip == null) return; playing = true; startedAt = Time.unscaledTime; }
-        public void Play(ulong delay) { Play(); }
-        public void PlayDelayed(float delay) { Play(); }
-        public void PlayOneShot(AudioClip c) { }
-        public void PlayOneShot(AudioClip c, float volumeScale) { }
-        public void Stop() { playing = false; pausedTime = 0; }
         public void Pause() { if (playing) { pausedTime = time; playing = false; } }
-        public void UnPause() { if (clip != null && !playing) { playing = true; startedAt = Time.unscaledTime - pausedTime; } }
-        public static void PlayClipAtPoint(AudioClip c, Vector3 position) { }
-        public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume) { }
         internal override void EngineEnable() { if (playOnAwake && clip != null && !playing) Play(); }
         internal override void EngineDisable() { playing = false; }
     }
 
     public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
-    public enum AnimatorCullingMode { AlwaysAnimate = 0, CullUpdateTransforms = 1, CullCompletely = 2 }
 
     /// <summary>Keeps parameters (triggers live among the bools, as GetBool reads them in Unity) and fires the host's animation events.</summary>
     public class Animator : Behaviour {
         public float speed = 1f;
-        public bool applyRootMotion;
         public AnimatorUpdateMode updateMode;
-        public AnimatorCullingMode cullingMode;
         Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        Dictionary<string, int> ints = new Dictionary<string, int>();
-        Dictionary<string, float> floats = new Dictionary<string, float>();
         List<AnimEvent> events = new List<AnimEvent>();
         [NonSerialized] List<AnimEvent> pending = new List<AnimEvent>();
-        string stateName = "";
         static readonly Dictionary<int, string> hashNames = new Dictionary<int, string>();
 
         [Serializable]
@@ -439,17 +294,7 @@ namespace UnityEngine {
             events.Add(new AnimEvent { trigger = trigger, seconds = seconds, method = method });
         }
 
-        public static int StringToHash(string name) {
-            int h = 17;
-            foreach (char c in name ?? "") h = unchecked(h * 31 + c);
-            lock (hashNames) hashNames[h] = name;
-            return h;
-        }
         static string NameOf(int id) { lock (hashNames) return hashNames.TryGetValue(id, out var n) ? n : id.ToString(); }
-
-        public bool isInitialized { get { return true; } }
-        public bool hasBoundPlayables { get { return true; } }
-        public int layerCount { get { return 1; } }
 
         public void SetTrigger(string name) {
             bools[name] = true;
@@ -461,26 +306,6 @@ namespace UnityEngine {
         public void ResetTrigger(int id) { ResetTrigger(NameOf(id)); }
         public void SetBool(string name, bool value) { bools[name] = value; }
         public void SetBool(int id, bool value) { SetBool(NameOf(id), value); }
-        public bool GetBool(string name) { return bools.TryGetValue(name, out var b) && b; }
-        public bool GetBool(int id) { return GetBool(NameOf(id)); }
-        public void SetInteger(string name, int value) { ints[name] = value; }
-        public void SetInteger(int id, int value) { SetInteger(NameOf(id), value); }
-        public int GetInteger(string name) { return ints.TryGetValue(name, out var i) ? i : 0; }
-        public int GetInteger(int id) { return GetInteger(NameOf(id)); }
-        public void SetFloat(string name, float value) { floats[name] = value; }
-        public void SetFloat(int id, float value) { SetFloat(NameOf(id), value); }
-        public void SetFloat(string name, float value, float dampTime, float deltaTime) { floats[name] = value; }
-        public float GetFloat(string name) { return floats.TryGetValue(name, out var f) ? f : 0f; }
-        public float GetFloat(int id) { return GetFloat(NameOf(id)); }
-        public void Play(string stateName) { this.stateName = stateName ?? ""; }
-        public void Play(string stateName, int layer) { Play(stateName); }
-        public void Play(string stateName, int layer, float normalizedTime) { Play(stateName); }
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) { Play(NameOf(stateNameHash)); }
-        public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
-        public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName); }
-        public void Rebind() { }
-        /// <summary>Advances the animator by deltaTime (as Unity's manual update).</summary>
-        public void Update(float deltaTime) { Advance(deltaTime * speed); }
 
         internal override void EngineTick(float dt, float unscaledDt) {
             if (pending.Count == 0) return;
@@ -497,26 +322,16 @@ namespace UnityEngine {
         }
     }
 
-    public class AnimationClip : Object {
-        public float length = 1f, frameRate = 60f;
-        public bool legacy = true;
-        public WrapMode wrapMode;
-        public void SampleAnimation(GameObject go, float time) { }
-    }
 
     public class AnimationState {
         public string name;
         public float speed = 1f, time, weight = 1f, length = 1f;
         public bool enabled;
         public WrapMode wrapMode;
-        public AnimationClip clip;
-        public float normalizedTime { get { return length > 0 ? time / length : 0; } set { time = value * length; } }
     }
 
     /// <summary>Legacy animation: states with speed/time/length; playing advances time, nothing moves.</summary>
     public class Animation : Behaviour, IEnumerable {
-        public AnimationClip clip;
-        public bool playAutomatically = true, animatePhysics;
         public WrapMode wrapMode;
         Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
@@ -529,16 +344,6 @@ namespace UnityEngine {
                 return s;
             }
         }
-        public void AddClip(AnimationClip c, string newName) {
-            var s = this[newName];
-            s.clip = c;
-            if (c != null) { s.length = c.length; s.wrapMode = c.wrapMode; }
-        }
-        public AnimationClip GetClip(string name) { return states.TryGetValue(name, out var s) ? s.clip : null; }
-        public int GetClipCount() { return states.Count; }
-        public bool isPlaying { get { foreach (var s in states.Values) if (s.enabled) return true; return false; } }
-        public bool IsPlaying(string name) { return states.TryGetValue(name, out var s) && s.enabled; }
-        public bool Play() { return Play(clip != null ? clip.name : ""); }
         public bool Play(string name) {
             foreach (var other in states.Values) other.enabled = false;
             var s = this[name];
@@ -546,15 +351,6 @@ namespace UnityEngine {
             s.time = 0;
             return true;
         }
-        public bool Play(string name, PlayMode mode) { return Play(name); }
-        public void CrossFade(string name) { Play(name); }
-        public void CrossFade(string name, float fadeLength) { Play(name); }
-        public AnimationState PlayQueued(string name) { Play(name); return this[name]; }
-        public void Stop() { foreach (var s in states.Values) { s.enabled = false; s.time = 0; } }
-        public void Stop(string name) { if (states.TryGetValue(name, out var s)) { s.enabled = false; s.time = 0; } }
-        public void Rewind() { foreach (var s in states.Values) s.time = 0; }
-        public void Rewind(string name) { this[name].time = 0; }
-        public void Sample() { }
         public IEnumerator GetEnumerator() { return new List<AnimationState>(states.Values).GetEnumerator(); }
 
         internal override void EngineTick(float dt, float unscaledDt) {
@@ -569,36 +365,12 @@ namespace UnityEngine {
         }
     }
 
-    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
-    public enum ParticleSystemSimulationSpace { Local = 0, World = 1 }
 
     /// <summary>Emits nothing; keeps its settings and playing state.</summary>
     public class ParticleSystem : Component {
-        public bool loop = true, playOnAwake = true;
-        public float duration = 5f, startLifetime = 5f, startSpeed = 5f, startSize = 1f, startRotation, startDelay, emissionRate = 10f, playbackSpeed = 1f, gravityModifier, time;
-        public Color startColor = Color.white;
-        public int maxParticles = 1000;
-        public ParticleSystemSimulationSpace simulationSpace;
-        [NonSerialized] bool playing, paused;
-        public bool isPlaying { get { return playing && !paused; } }
-        public bool isPaused { get { return paused; } }
-        public bool isStopped { get { return !playing; } }
-        public bool isEmitting { get { return isPlaying; } }
-        public int particleCount { get { return 0; } }
-        public void Play() { Play(true); }
-        public void Play(bool withChildren) { playing = true; paused = false; }
-        public void Stop() { Stop(true); }
-        public void Stop(bool withChildren) { playing = false; paused = false; }
-        public void Pause() { Pause(true); }
-        public void Pause(bool withChildren) { if (playing) paused = true; }
-        public void Clear() { }
-        public void Clear(bool withChildren) { }
-        public void Emit(int count) { }
-        public void Simulate(float t) { }
-        public void Simulate(float t, bool withChildren, bool restart = true) { }
-        public bool IsAlive() { return playing; }
-        public bool IsAlive(bool withChildren) { return playing; }
+        public bool playOnAwake = true;
+        [NonSerialized] bool playing;
         internal override void EngineEnable() { if (playOnAwake) playing = true; }
         internal override void EngineDisable() { playing = false; }
     }
@@ -606,8 +378,7 @@ namespace UnityEngine {
     public class TextAsset : Object {
         readonly string content;
         readonly byte[] data;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { content = text ?? ""; data = System.Text.Encoding.UTF8.GetBytes(content); }
+        public TextAsset() : this("", new byte[0]) { }
         internal TextAsset(string name, byte[] bytes) {
             this.name = name;
             data = bytes;
@@ -615,7 +386,6 @@ namespace UnityEngine {
             if (content.Length > 0 && content[0] == '\uFEFF') content = content.Substring(1);
         }
         public string text { get { return content; } }
-        public byte[] bytes { get { return data; } }
         public override string ToString() { return content; }
     }
 
@@ -650,11 +420,7 @@ namespace UnityEngine {
         }
         public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-        public static Object[] LoadAll(string path) { return new Object[0]; }
-        public static Object[] LoadAll(string path, Type type) { return new Object[0]; }
-        public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
-        public static void UnloadAsset(Object o) { }
 
         static string FindFile(string path) {
             string full = Path.Combine(AppContext.BaseDirectory, "Resources", path.Replace('/', Path.DirectorySeparatorChar));

@@ -3,36 +3,12 @@ using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-    public enum ForceMode2D { Force = 0, Impulse = 1 }
-    public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
 
     public class Rigidbody2D : Component {
         public Vector2 velocity;
-        public float angularVelocity;
         public float gravityScale = 1f;
-        public float mass = 1f;
-        public float drag, angularDrag = 0.05f;
         public bool isKinematic;
         public bool simulated = true;
-        public bool freezeRotation;
-        public RigidbodyType2D bodyType {
-            get { return isKinematic ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-            set { isKinematic = value != RigidbodyType2D.Dynamic; }
-        }
-        public Vector2 position { get { return transform.position; } set { SetXY(value); } }
-        public float rotation { get { return transform.eulerAngles.z; } set { transform.eulerAngles = new Vector3(0, 0, value); } }
-        void SetXY(Vector2 p) { transform.position = new Vector3(p.x, p.y, transform.position.z); }
-        public void MovePosition(Vector2 p) { SetXY(p); }
-        public void MoveRotation(float angle) { rotation = angle; }
-        public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
-        public void AddForce(Vector2 force, ForceMode2D mode) {
-            if (isKinematic) return;
-            velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
-        }
-        public void Sleep() { }
-        public void WakeUp() { }
-        public bool IsSleeping() { return false; }
-        public bool IsAwake() { return true; }
 
         internal void Integrate(float dt) {
             if (!simulated) return;
@@ -46,7 +22,6 @@ namespace UnityEngine {
 
     public class Collider2D : Behaviour {
         public bool isTrigger;
-        public bool usedByEffector;
         public Vector2 offset;
         /// <summary>The world box (axis-aligned): position + offset * lossyScale, size * |lossyScale|.</summary>
         internal virtual Rect WorldBox() {
@@ -58,20 +33,12 @@ namespace UnityEngine {
             float w = Math.Abs(size.x * s.x), h = Math.Abs(size.y * s.y);
             return new Rect(p.x + offset.x * s.x - w / 2, p.y + offset.y * s.y - h / 2, w, h);
         }
-        public Bounds bounds {
-            get { Rect r = WorldBox(); return new Bounds(new Vector3(r.center.x, r.center.y, transform.position.z), new Vector3(r.width, r.height, 0)); }
-        }
         public Rigidbody2D attachedRigidbody {
             get {
                 for (var t = transform; t != null; t = t.par) { var rb = t.go.GetComponent<Rigidbody2D>(); if (rb != null) return rb; }
                 return null;
             }
         }
-        public bool OverlapPoint(Vector2 point) {
-            Rect r = WorldBox();
-            return point.x >= r.xMin && point.x <= r.xMax && point.y >= r.yMin && point.y <= r.yMax;
-        }
-        public bool IsTouching(Collider2D other) { return Physics2D.Overlaps(WorldBox(), other.WorldBox()); }
     }
 
     public class BoxCollider2D : Collider2D {
@@ -79,29 +46,18 @@ namespace UnityEngine {
         internal override Rect WorldBox() { return Box(transform, offset, size); }
     }
 
-    /// <summary>Treated as its bounding box.</summary>
-    public class CircleCollider2D : Collider2D {
-        public float radius = 0.5f;
-        internal override Rect WorldBox() { return Box(transform, offset, new Vector2(radius * 2, radius * 2)); }
-    }
 
     public struct RaycastHit2D {
         public Vector2 point, normal, centroid;
         public float distance, fraction;
         public Collider2D collider;
-        public Rigidbody2D rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
-        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
     public static class Physics2D {
         public static readonly Vector2 defaultGravity = new Vector2(0, -9.81f);
         public static Vector2 gravity = defaultGravity;
         public static bool queriesHitTriggers = true;
-        public static bool queriesStartInColliders = true;
         public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
-        public const int IgnoreRaycastLayer = 4;
 
         // Trigger pairs overlapping after the last step.
         static Dictionary<(int, int), (Collider2D, Collider2D)> touching = new Dictionary<(int, int), (Collider2D, Collider2D)>();
@@ -145,6 +101,8 @@ namespace UnityEngine {
                     if (a.order > b.order) { var tmp = a; a = b; b = tmp; }
                     if (!a.isTrigger && !b.isTrigger) continue;
                     if (a.go == b.go || (bodies[i] != null && (object)bodies[i] == bodies[j])) continue;
+                    // As in Unity, a pair gets trigger messages only when at least one has a Rigidbody2D.
+                    if (bodies[i] == null && bodies[j] == null) continue;
                     if (!Overlaps(boxes[i], boxes[j])) continue;
                     var key = a.id < b.id ? (a.id, b.id) : (b.id, a.id);
                     now[key] = (a, b);
@@ -175,7 +133,6 @@ namespace UnityEngine {
         static bool InMask(Collider2D c, int layerMask) { return (layerMask & (1 << c.go.layer)) != 0; }
 
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) { return RaycastAll(origin, direction, float.PositiveInfinity, DefaultRaycastLayers); }
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance) { return RaycastAll(origin, direction, distance, DefaultRaycastLayers); }
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask) {
             var hits = new List<RaycastHit2D>();
             Vector2 d = direction.normalized;
@@ -190,12 +147,6 @@ namespace UnityEngine {
             }
             hits.Sort((x, y) => x.distance.CompareTo(y.distance));
             return hits.ToArray();
-        }
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers); }
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return Raycast(origin, direction, distance, DefaultRaycastLayers); }
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) {
-            var all = RaycastAll(origin, direction, distance, layerMask);
-            return all.Length > 0 ? all[0] : default(RaycastHit2D);
         }
 
         // Slab test against an axis-aligned box; a ray starting inside hits at distance 0.
@@ -221,14 +172,5 @@ namespace UnityEngine {
             return true;
         }
 
-        public static Collider2D OverlapPoint(Vector2 point) {
-            foreach (var c in LiveColliders()) if (c.OverlapPoint(point)) return c;
-            return null;
-        }
-        public static Collider2D[] OverlapPointAll(Vector2 point) {
-            var l = new List<Collider2D>();
-            foreach (var c in LiveColliders()) if (c.OverlapPoint(point)) l.Add(c);
-            return l.ToArray();
-        }
     }
 }

@@ -12,29 +12,14 @@ namespace UnityEngine {
         public static float time { get { return (float)EngineHost.time; } }
         public static float deltaTime { get { return EngineHost.inFixed ? EngineHost.fixedDeltaTime : EngineHost.frameDelta; } }
         public static float unscaledDeltaTime { get { return EngineHost.inFixed ? EngineHost.fixedDeltaTime : EngineHost.unscaledFrameDelta; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static float unscaledTime { get { return (float)EngineHost.unscaledTime; } }
-        public static float realtimeSinceStartup { get { return (float)EngineHost.unscaledTime; } }
-        public static float fixedTime { get { return (float)(EngineHost.time - EngineHost.fixedAccum); } }
-        public static float timeSinceLevelLoad { get { return (float)(EngineHost.time - EngineHost.levelLoadTime); } }
         public static float fixedDeltaTime { get { return EngineHost.fixedDeltaTime; } set { EngineHost.fixedDeltaTime = value; } }
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static float timeScale {
             get { return EngineHost.timeScale; }
             set { if (value < 0) throw new ArgumentException("Time.timeScale is out of range."); EngineHost.timeScale = value; }
         }
-        public static int frameCount { get { return EngineHost.frameCount; } }
-        public static int renderedFrameCount { get { return EngineHost.frameCount; } }
-        public static int captureFramerate { get; set; }
     }
 
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
-    public struct Touch {
-        public int fingerId, tapCount;
-        public Vector2 position, deltaPosition, rawPosition;
-        public float deltaTime;
-        public TouchPhase phase;
-    }
 
     /// <summary>Keys and mouse buttons the host pressed for the current frame; a mouse press is also a touch that begins.</summary>
     public static class Input {
@@ -42,11 +27,7 @@ namespace UnityEngine {
             if (key >= KeyCode.Mouse0 && key <= KeyCode.Mouse6) return GetMouseButtonDown(key - KeyCode.Mouse0);
             return EngineHost.IsKeyDown(key);
         }
-        public static bool GetKey(KeyCode key) { return GetKeyDown(key); }
-        public static bool GetKeyUp(KeyCode key) { return false; }
         public static bool GetKeyDown(string name) { return TryKey(name, out var k) && GetKeyDown(k); }
-        public static bool GetKey(string name) { return GetKeyDown(name); }
-        public static bool GetKeyUp(string name) { return false; }
         static bool TryKey(string name, out KeyCode k) {
             k = KeyCode.None;
             if (string.IsNullOrEmpty(name)) return false;
@@ -55,49 +36,12 @@ namespace UnityEngine {
             return Enum.TryParse(name, true, out k);
         }
         public static bool GetMouseButtonDown(int button) { return EngineHost.IsMouseDown(button); }
-        public static bool GetMouseButton(int button) { return EngineHost.IsMouseDown(button); }
-        public static bool GetMouseButtonUp(int button) { return false; }
-        public static bool GetButtonDown(string button) {
-            switch (button) {
-                case "Cancel": return GetKeyDown(KeyCode.Escape);
-                case "Submit": return GetKeyDown(KeyCode.Return) || GetKeyDown(KeyCode.Space);
-                case "Fire1": return GetMouseButtonDown(0) || GetKeyDown(KeyCode.LeftControl);
-                case "Jump": return GetKeyDown(KeyCode.Space);
-                default: return false;
-            }
-        }
-        public static bool GetButton(string button) { return GetButtonDown(button); }
-        public static bool GetButtonUp(string button) { return false; }
-        public static float GetAxis(string axis) { return 0f; }
-        public static float GetAxisRaw(string axis) { return 0f; }
-        public static bool anyKeyDown { get { return EngineHost.AnyDown; } }
-        public static bool anyKey { get { return EngineHost.AnyDown; } }
-        public static Vector3 mousePosition { get { return EngineHost.MousePosition ?? new Vector3(Screen.width / 2f, Screen.height / 2f, 0); } }
-        public static Vector2 mouseScrollDelta { get { return Vector2.zero; } }
-        public static bool mousePresent { get { return true; } }
-        public static bool touchSupported { get { return true; } }
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool simulateMouseWithTouches { get; set; } = true;
-        public static int touchCount { get { return GetMouseButtonDown(0) ? 1 : 0; } }
-        public static Touch GetTouch(int index) {
-            if (index != 0 || touchCount == 0) throw new ArgumentException("Index out of bounds.");
-            return new Touch { fingerId = 0, tapCount = 1, phase = TouchPhase.Began, position = mousePosition, rawPosition = mousePosition };
-        }
-        public static Touch[] touches { get { return touchCount == 0 ? new Touch[0] : new[] { GetTouch(0) }; } }
-        public static string inputString { get { return ""; } }
-        public static void ResetInputAxes() { }
     }
 
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
     public static class Screen {
         public static int width { get { return EngineHost.ScreenWidth; } }
         public static int height { get { return EngineHost.ScreenHeight; } }
-        public static float dpi { get { return 320f; } }
-        public static bool fullScreen { get; set; } = true;
-        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static void SetResolution(int w, int h, bool full) { EngineHost.ScreenWidth = w; EngineHost.ScreenHeight = h; }
-        public static void SetResolution(int w, int h, bool full, int refreshRate) { SetResolution(w, h, full); }
     }
 
     public enum RuntimePlatform {
@@ -108,36 +52,15 @@ namespace UnityEngine {
 
     public static class Application {
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isMobilePlatform { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
-        public static bool isFocused { get { return true; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         /// <summary>EngineHost.PersistentDataPath, created on demand.</summary>
         public static string persistentDataPath {
             get { string p = EngineHost.PersistentDataPath; Directory.CreateDirectory(p); return p; }
         }
-        public static string temporaryCachePath { get { return Path.GetTempPath(); } }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
-        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
         public static string bundleIdentifier { get; set; } = "com.company.runner";
-        public static string identifier { get { return bundleIdentifier; } }
-        public static string version { get { return "1.0"; } }
-        public static string unityVersion { get { return "5.4.0f3"; } }
-        public static string productName { get { return "Runner"; } }
-        public static string companyName { get { return "Company"; } }
         public static int loadedLevel { get { return 0; } }
-        public static string loadedLevelName { get { return "Main"; } }
-        public static int levelCount { get { return 1; } }
-        public static bool isLoadingLevel { get { return false; } }
-        public static void LoadLevel(int index) { EngineHost.RequestSceneLoad(); }
-        public static void LoadLevel(string name) { EngineHost.RequestSceneLoad(); }
-        public static AsyncOperation LoadLevelAsync(int index) { EngineHost.RequestSceneLoad(); return new AsyncOperation(); }
         /// <summary>Records the URL in EngineHost.OpenedUrls; nothing else.</summary>
         public static void OpenURL(string url) { EngineHost.OpenedUrls.Add(url); }
-        public static void Quit() { EngineHost.QuitRequested = true; }
-        public static void CaptureScreenshot(string filename) { }
     }
 
     /// <summary>Prefs kept in memory and written to EngineHost.PrefsPath on every change: one "type key value" line each (tab separated, escaped).</summary>
@@ -191,46 +114,23 @@ namespace UnityEngine {
             return sb.ToString();
         }
 
-        public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { return values.TryGetValue(key, out var v) && v is int i ? i : defaultValue; }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue) { return values.TryGetValue(key, out var v) && v is float f ? f : defaultValue; }
-        public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return values.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
         public static void SetInt(string key, int value) { values[key] = value; Write(); }
-        public static void SetFloat(string key, float value) { values[key] = value; Write(); }
         public static void SetString(string key, string value) { values[key] = value ?? ""; Write(); }
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (values.Remove(key)) Write(); }
         public static void DeleteAll() { values.Clear(); Write(); }
         public static void Save() { Write(); }
     }
 
     /// <summary>Log lines go to stderr.</summary>
     public static class Debug {
-        public static bool isDebugBuild { get { return true; } }
         static void Write(string prefix, object message) {
             string s = message == null ? "Null" : message.ToString();
             Console.Error.WriteLine(prefix + s);
         }
         public static void Log(object message) { Write("", message); }
-        public static void Log(object message, Object context) { Log(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { Write("Warning: ", message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
-        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
         public static void LogError(object message) { Write("Error: ", message); }
-        public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
-        public static void LogException(Exception e) { Write("Exception: ", e); }
-        public static void LogException(Exception e, Object context) { LogException(e); }
-        public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) LogError(message); }
-        public static void DrawLine(Vector3 a, Vector3 b) { }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c, float duration = 0f) { }
-        public static void DrawRay(Vector3 a, Vector3 d) { }
-        public static void DrawRay(Vector3 a, Vector3 d, Color c, float duration = 0f) { }
-        public static void Break() { }
     }
 
     /// <summary>A real HTTP request done synchronously in the constructor (5 s timeout); isDone at once.</summary>
@@ -240,18 +140,9 @@ namespace UnityEngine {
         public string text { get; private set; } = "";
         public byte[] bytes { get; private set; } = new byte[0];
         public string error { get; private set; }
-        public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
-        public float uploadProgress { get { return 1f; } }
-        public int bytesDownloaded { get { return bytes.Length; } }
         public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
-        public Texture2D texture {
-            get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; }
-        }
 
         public WWW(string url) { Send(url, null, null); }
-        public WWW(string url, byte[] postData) { Send(url, postData, null); }
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers) { Send(url, postData, headers); }
 
         void Send(string address, byte[] postData, Dictionary<string, string> headers) {
             url = address;
@@ -290,8 +181,6 @@ namespace UnityEngine {
             }
         }
         public void Dispose() { }
-        public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? ""); }
-        public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s ?? ""); }
     }
 
     public enum KeyCode {
@@ -317,22 +206,11 @@ namespace UnityEngine {
 
 namespace UnityEngine.SceneManagement {
     public struct Scene {
-        public int buildIndex { get { return 0; } }
-        public string name { get { return "Main"; } }
-        public string path { get { return "Assets/Main.unity"; } }
-        public bool isLoaded { get { return true; } }
-        public bool IsValid() { return true; }
     }
 
     /// <summary>One scene: loading it (again) destroys the non-DontDestroyOnLoad objects at the end of the frame and has the host build it.</summary>
     public static class SceneManager {
-        public static int sceneCount { get { return 1; } }
-        public static int sceneCountInBuildSettings { get { return 1; } }
-        public static Scene GetActiveScene() { return new Scene(); }
-        public static Scene GetSceneAt(int index) { return new Scene(); }
         public static void LoadScene(int sceneBuildIndex) { EngineHost.RequestSceneLoad(); }
         public static void LoadScene(string sceneName) { EngineHost.RequestSceneLoad(); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { EngineHost.RequestSceneLoad(); return new AsyncOperation(); }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { EngineHost.RequestSceneLoad(); return new AsyncOperation(); }
     }
 }

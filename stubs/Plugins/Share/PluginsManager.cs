@@ -14,10 +14,6 @@ public class PluginsManager {
         }
     }
 
-    public static PluginsManager instant {
-        get { return Instance; }
-    }
-
     public string LastShared;
 
     public void ShareWP8(string text) {

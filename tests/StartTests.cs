@@ -11,19 +11,14 @@ public class StartTests {
     }
 
     [Fact]
-    public void NewPrefsShowTheMainMenuWithNoCoinsAndBestZero() {
+    public void NewPrefsShowTheMenuAtZeroAndASecondStartShowsWhatTheFirstSaved() {
         Play.Start();
-        string screen = Play.Do("run 5", "show");
-        Assert.Contains("MainMenu", screen);
-        Assert.Contains("Coins: 0", screen);
-        Assert.Contains("Best: 0m", screen);
-    }
-
-    [Fact]
-    public void SecondStartShowsWhatTheFirstSaved() {
-        Play.Start();
+        string first = Play.Do("run 5", "show");
+        Assert.Contains("MainMenu", first);
+        Assert.Contains("Coins: 0", first);
+        Assert.Contains("Best: 0m", first);
         // The tutorial run: flip, pass the obstacle, take the coins; then the run goes on to a death.
-        string end = Play.Do("run 5", "press MainMenuController Play", "run 3", "tap", "run 4", "tap", "run 4", "tap", "run 4",
+        string end = Play.Do("press MainMenuController Play", "run 3", "tap", "run 4", "tap", "run 4", "tap", "run 4",
             "press UIManager TapSkipTutorial", "run 2", "press UIManager TapMissions", "run 2", "press UIManager HideMissionsOnStart",
             "run 3", "tap", "run 60", "show");
         Assert.Contains("TAP TO RESTART", end);

@@ -149,11 +149,12 @@ public class Achivments: MonoBehaviour {
     }
 
 	/// <summary>
-	/// Clears stored progress and level, but leaves the in-memory counters and the skip keys
-	/// unchanged.
+	/// Clears stored progress and level, and the in-memory counters and flags with them.
 	/// </summary>
 	public void FullReset()
 	{
+		ResetData (false);
+		levelProgress = 0;
 		currentLevel = 0;
 		SPlayerPrefs.SetInt ("Current_level_Progress", 0);
 		SPlayerPrefs.SetInt ("Current_Level", 0);

@@ -33,8 +33,7 @@ public class AdsManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Always throws NotImplementedException, so any call path that reaches this ends with an
-    /// exception.
+    /// Opens the game's network window.
     /// </summary>
     private void ShowNoConnectionDialog() {
 		var title = "Error";

@@ -315,6 +315,8 @@ public class Game : MonoBehaviour {
         runPending = false;
         StartLogic();
         Logic.indexCutScen = 1;
+        // Sigmund (skin 5) comes with his own shield, taken by his first hit.
+        Logic.sigmundDefence = ShopManager.main.choosenSkin == 5;
         if (BoostsController.instance.redBootsUsed) {
             StartCoroutine(StartBoots());
         }

@@ -1,9 +1,12 @@
-// Stand-in for the UnityHTTP plugin's Request and Response: a real HTTP request, done synchronously,
-// with the callback called before Send returns (response is null when no answer came).
+// Stand-in for the UnityHTTP plugin's Request and Response: a real HTTP request, done synchronously
+// in Send; the callback is called on a later frame, on the main thread, as the plugin answers
+// (response is null when no answer came).
 using System;
+using System.Collections;
 using System.IO;
 using System.Net.Http;
 using System.Text;
+using UnityEngine;
 
 namespace UnityHTTP {
     public class Request {
@@ -32,7 +35,7 @@ namespace UnityHTTP {
                     }
                     using (HttpResponseMessage answer = client.Send(message))
                     using (StreamReader reader = new StreamReader(answer.Content.ReadAsStream(), Encoding.UTF8)) {
-                        response = new Response((int)answer.StatusCode, reader.ReadToEnd());
+                        response = new Response(reader.ReadToEnd());
                     }
                 }
             } catch (Exception) {
@@ -40,18 +43,34 @@ namespace UnityHTTP {
                 response = null;
             }
             if (callback != null) {
-                callback(this);
+                Callbacks.Later(() => callback(this));
             }
         }
     }
 
-    public class Response {
-        public int status;
+    // Calls the answered requests' callbacks from a coroutine, a frame after Send.
+    class Callbacks : MonoBehaviour {
+        static Callbacks instance;
 
+        public static void Later(Action call) {
+            if (instance == null) {
+                GameObject go = new GameObject("UnityHTTP");
+                DontDestroyOnLoad(go);
+                instance = go.AddComponent<Callbacks>();
+            }
+            instance.StartCoroutine(Call(call));
+        }
+
+        static IEnumerator Call(Action call) {
+            yield return null;
+            call();
+        }
+    }
+
+    public class Response {
         public string Text { get; private set; }
 
-        public Response(int status, string text) {
-            this.status = status;
+        public Response(string text) {
             Text = text;
         }
     }

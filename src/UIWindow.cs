@@ -9,16 +9,9 @@ public class UIWindow : MonoBehaviour {
     static SpriteRenderer fade;
 
     // The shared dark backdrop behind windows (UIManager darkens it fully before a scene reload);
-    // created, transparent, when the scene has none.
+    // the scene sets it.
     public static SpriteRenderer backFade {
-        get {
-            if (fade == null) {
-                GameObject go = new GameObject("BackFade");
-                fade = go.AddComponent<SpriteRenderer>();
-                fade.color = new Color(0f, 0f, 0f, 0f);
-            }
-            return fade;
-        }
+        get { return fade; }
         set { fade = value; }
     }
 

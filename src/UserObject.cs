@@ -11,14 +11,10 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public class UserObject : MonoBehaviour {
-    private bool isMe;
-
     public string UserId { get; set; }
 
     public bool IsMe {
-        get { return isMe; }
         set {
-            isMe = value;
             Transform me = transform.FindChild("Me");
             if (me != null) {
                 me.gameObject.SetActive(value);
@@ -27,30 +23,22 @@ public class UserObject : MonoBehaviour {
     }
 
     public string Name {
-        get { return GetText("Name"); }
         set { SetText("Name", value); }
     }
 
     public string Place {
-        get { return GetText("Place"); }
         set { SetText("Place", value); }
     }
 
     public string Meters {
-        get { return GetText("Meters"); }
         set { SetText("Meters", value); }
     }
 
     public string Country {
-        get { return GetText("Country"); }
         set { SetText("Country", value); }
     }
 
     public Sprite Image {
-        get {
-            UnityEngine.UI.Image avatar = Child<UnityEngine.UI.Image>("Avatar");
-            return avatar != null ? avatar.sprite : null;
-        }
         set {
             UnityEngine.UI.Image avatar = Child<UnityEngine.UI.Image>("Avatar");
             if (avatar != null) {
@@ -62,11 +50,6 @@ public class UserObject : MonoBehaviour {
     private T Child<T>(string childName) where T : Component {
         Transform child = transform.FindChild(childName);
         return child != null ? child.GetComponent<T>() : null;
-    }
-
-    private string GetText(string childName) {
-        Text text = Child<Text>(childName);
-        return text != null ? text.text : null;
     }
 
     private void SetText(string childName, string value) {

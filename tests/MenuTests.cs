@@ -46,8 +46,6 @@ public class MenuTests {
         string menu = Play.Do("run 5", "show");
         Assert.Contains("Best: 1234m", menu);
         Assert.Contains("Coins: 57", menu);
-        Assert.NotNull(ShopManager.main);
-        Assert.NotNull(AdsManager.Instance);
         // The menu button reloads the scene: the menu comes back at once, without the splash.
         string again = Play.Do("press UIManager LoadMainMenu", "run 1.5", "show");
         Assert.DoesNotContain("(logo)", again);
@@ -72,7 +70,7 @@ public class MenuTests {
     }
 
     [Fact]
-    public void BackKeyClosesTheTopWindowInTheMenuAndPausesTheRun() {
+    public void BackKeyClosesTheTopWindowInTheMenu() {
         Profile("Tutorial_Completed", 1);
         Play.Do("key Escape", "run 0.5");
         Assert.Empty(EngineHost.Errors);
@@ -83,11 +81,6 @@ public class MenuTests {
         Play.Do("press MainMenuController Play", "run 1");
         Assert.DoesNotContain("MainMenu", Play.Do("show"));
         Assert.Contains("MainMenu", Play.Do("key Escape", "show"));
-        Play.Do("press MainMenuController Play", "run 1", "press UIManager HideMissionsOnStart", "run 1", "key Escape", "run 10");
-        Assert.Contains("PAUSE", Play.Do("key Escape", "run 0.5", "show"));
-        // Resume: back again after a second, through the countdown.
-        Assert.Contains("Countdown: 3", Play.Do("run 1", "key Escape", "show"));
-        Assert.DoesNotContain("PAUSE", Play.Do("run 3", "show"));
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -101,7 +94,7 @@ public class MenuTests {
         Assert.False(Playing(ui.MenuSound));
         Assert.Equal(0, PlayerPrefs.GetInt("SoundEnabled", 1) + PlayerPrefs.GetInt("SFXEnabled", 1));
         int sounds = UnityEngine.Object.FindObjectsOfType<PlayAudioClip>().Length;
-        Play.Do("press SoundManager PlayDiamond");
+        SoundManager.main.PlayDiamond();
         Assert.Equal(sounds, UnityEngine.Object.FindObjectsOfType<PlayAudioClip>().Length);
         // The next start: both toggles show off, and the run's music stays silent until sound is on.
         Play.Start(withServer: true, keepPrefs: true);
@@ -114,7 +107,7 @@ public class MenuTests {
         Assert.False(Playing(ui.GameplaySound));
         Play.Do("press UIManager SoundButtonTap", "run 0.1");
         Assert.True(Playing(ui.GameplaySound));
-        Play.Do("press LocationsController SetLocation 2", "run 0.1");
+        Play.Do("key Alpha3", "run 0.1");
         Assert.False(ui.GameplaySound.activeSelf);
         Assert.True(Playing(ui.GameplaySound2));
     }

@@ -74,7 +74,7 @@ public class ProgressTests {
     [Fact]
     public void ShopSkinsPagingAndChoiceSaved() {
         Start(("MoneyCount", 1000));
-        Play.Do("press UIManager ShowShopWindow", "run 2", "press ShopManager SetActiveSkins");
+        Play.Do("press UIManager ShowShopWindow mainMenu", "run 2", "press ShopManager SetActiveSkins");
         Assert.Matches(@"Skin2\s+Name: Furer\s+Buy: BUY 300", Play.Do("press ShopManager NextSkin", "press ShopManager NextSkin", "show"));
         Assert.Matches(@"Used: USED[\s\S]*Coins: 700", Play.Do("press ShopManager BuySkin 2", "run 1", "show"));
         // Ammon needs level 4 and 20 cherries: at level 1 nothing changes.
@@ -84,15 +84,16 @@ public class ProgressTests {
         Play.Do("press ShopManager BuySkin 601", "press ShopManager ChooseSkin 2", "run 1");
         Assert.Equal(400, SPlayerPrefs.GetInt("MoneyCount"));
         Play.Start(keepPrefs: true);
-        Play.Do("run 5", "press UIManager ShowShopWindow", "run 2", "press ShopManager SetActiveSkins");
-        Assert.Matches(@"Skin2\s+Name: Furer\s+Used: USED", Play.Do("press ShopManager ShowSkinTab 2", "show"));
-        Assert.Matches(@"Skin6\s+Name: Space\s+Use: USE", Play.Do("press ShopManager ShowSkinTab 6", "show"));
+        Play.Do("run 5", "press UIManager ShowShopWindow mainMenu", "run 2", "press ShopManager SetActiveSkins");
+        Assert.Matches(@"Skin2\s+Name: Furer\s+Used: USED", Play.Do("press ShopManager NextSkin", "press ShopManager NextSkin", "show"));
+        Assert.Matches(@"Skin6\s+Name: Space\s+Use: USE", Play.Do("press ShopManager NextSkin", "press ShopManager NextSkin", "press ShopManager NextSkin",
+            "press ShopManager NextSkin", "show"));
     }
 
     [Fact]
     public void UpgradesFirstFreeThenPricesFiveAtMost() {
         Start(("MoneyCount", 10000));
-        Play.Do("press UIManager ShowShopWindow", "run 2", "press ShopManager SetActiveUpgrades", "run 1");
+        Play.Do("press UIManager ShowShopWindow mainMenu", "run 2", "press ShopManager SetActiveUpgrades", "run 1");
         Assert.Contains("Coins / Price: free", Play.Do("show"));
         int[] prices = Play.Get<ShopManager>().coinsPrices;
         Assert.Contains("Coins / Price: " + prices[1], Play.Do("press ShopManager BuyUpgrade coins", "run 1", "show"));
@@ -108,7 +109,7 @@ public class ProgressTests {
     [Fact]
     public void StarterPackOnceAndCoinPacksOnlyWhenPaid() {
         Start(("MoneyCount", 1200));
-        Play.Do("press UIManager ShowShopWindow", "run 2");
+        Play.Do("press UIManager ShowShopWindow mainMenu", "run 2");
         string sold = Play.Do("press ShopManager BuyStarterPackForCoins", "run 1", "show");
         Assert.Contains("StarterPackSold: SOLD", sold);
         Assert.Equal(700, SPlayerPrefs.GetInt("MoneyCount"));
@@ -118,19 +119,14 @@ public class ProgressTests {
 
         // Coin packs go to the billing stand-in: unpaid, no coins; a completed purchase pays.
         Start(("MoneyCount", 100));
-        Play.Do("press UIManager ShowShopWindow", "run 2", "press ShopManager BuyStarterPackForCoins", "press ShopManager BuyProduct 140", "run 1");
+        Play.Do("press UIManager ShowShopWindow mainMenu", "run 2", "press ShopManager BuyStarterPackForCoins", "press ShopManager BuyProduct 140", "run 1");
         Assert.Equal(100, Logic.main._money);
-        try {
-            OpenIAB.CompletePurchaseForTest(Flags.IN_APP_140_COINS);
-            Assert.Equal(240, SPlayerPrefs.GetInt("MoneyCount"));
-            Play.Start(keepPrefs: true);
-            OpenIAB.CompletePurchaseForTest(Flags.IN_APP_SPECIAL_OFFER);
-            Assert.Contains("SpecialOffer / Text: SOLD", Play.Do("run 5", "press UIManager ShowShopWindow", "run 2", "show"));
-            Assert.Equal(240, Logic.main._money);
-        } finally {
-            OpenIAB.consumeProduct(new Purchase(Flags.IN_APP_140_COINS, ""));
-            OpenIAB.consumeProduct(new Purchase(Flags.IN_APP_SPECIAL_OFFER, ""));
-        }
+        OpenIAB.CompletePurchaseForTest(Flags.IN_APP_140_COINS);
+        Assert.Equal(240, SPlayerPrefs.GetInt("MoneyCount"));
+        Play.Start(keepPrefs: true);
+        OpenIAB.CompletePurchaseForTest(Flags.IN_APP_SPECIAL_OFFER);
+        Assert.Contains("SpecialOffer / Text: SOLD", Play.Do("run 5", "press UIManager ShowShopWindow mainMenu", "run 2", "show"));
+        Assert.Equal(240, Logic.main._money);
     }
 
     [Fact]
@@ -178,7 +174,8 @@ public class ProgressTests {
         Start(("MoneyCount", 500), ("Current_Level", 3), ("Achivments_Taps", 20), ("upgrade_shield", 2));
         string after = Play.Do("press SaveManager DeleteSaves", "run 2", "show");
         Assert.Matches(@"Level: 1\s[\s\S]*Coins: 0(\n|$)", after);
-        Assert.Equal(0, SPlayerPrefs.GetInt("Current_Level") + SPlayerPrefs.GetInt("MoneyCount") + SPlayerPrefs.GetInt("Tutorial_Completed"));
+        Assert.Equal(0, SPlayerPrefs.GetInt("Current_Level") + SPlayerPrefs.GetInt("MoneyCount") + SPlayerPrefs.GetInt("Tutorial_Completed")
+            + SPlayerPrefs.GetInt("Achivments_Taps"));
         Assert.Equal(0, UpgradesManager.instance.shieldCurrent + Achivments.main.currentLevel);
     }
 }

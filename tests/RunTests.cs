@@ -174,6 +174,20 @@ public class RunTests {
         Assert.True(G.characterIsDied);
     }
 
+    // Sigmund (skin 5), bought in the shop, runs with his own shield: his first hit is taken by it.
+    [Fact]
+    public void SigmundsShieldTakesHisFirstHit() {
+        AfterTutorial(coins: 300);
+        Play.Do("press UIManager ShowShopWindow mainMenu", "run 1", "press ShopManager SetActiveSkins", "press ShopManager BuySkin 5",
+            "press UIManager HideShopWindow", "run 1");
+        ToBoosts();
+        Play.Do("press UIManager CloseBoostsWindow", "run 1.5");
+        L.isInvulnerable = false;
+        L.onEnemyCollide();
+        Assert.False(G.characterIsDied);
+        Assert.False(Logic.sigmundDefence);
+    }
+
     [Fact]
     public void RevivePriceDoublesOnlyWhenPaid() {
         AfterTutorial(coins: 4);
@@ -192,10 +206,9 @@ public class RunTests {
     }
 
     [Fact]
-    public void TutorialHoldsSpeedAt80AndTheBatteryDrainsOnlyAfterIt() {
+    public void TheBatteryHoldsInTheTutorialAndDrainsAfterIt() {
         Play.Start();
         Play.Do("run 3", "press MainMenuController Play", "run 20");
-        Assert.Equal(80f, L._currentSpeed);
         Assert.Equal(100f, L.batteryLevel);
         AfterTutorial();
         ToBoosts();

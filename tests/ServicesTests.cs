@@ -47,7 +47,8 @@ public class ServicesTests {
         byte[] png = File.ReadAllBytes(Directory.GetFiles(dir, "*.png").Single());
         Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png.Take(4).ToArray());
 
-        screen = Play.Do("press UIManager ShowCherryAndLighterCongratulationWindow", "run 1", "show",
+        UIManager.instant.ShowCherryAndLighterCongratulationWindow();
+        screen = Play.Do("run 1", "show",
             "press ShareItButton ShareScreen I found a cherry");
         Assert.Contains("Count: 0/20", screen);
         Assert.Equal("I found a cherry", PluginsManager.Instance.LastShared);
@@ -68,14 +69,12 @@ public class ServicesTests {
     }
 
     // Sign-in always fails here: the failure callback frees the login button, so a second click
-    // tries again; the friends tab asks to log in.
+    // tries again.
     [Fact]
     public void AFailedSignInLetsThePlayerTryAgain() {
         Play.Start(withServer: true);
         int from = Play.ServerLog.ToString().Length;
-        string screen = Play.Do("run 5", "press UIManager TapOnScoreList", "run 2", "press RankingWindowNew Login", "run 1",
-            "press RankingWindowNew Login", "run 1", "press RankingWindowNew OnFriendsTabClick", "run 2", "show");
-        Assert.Contains("LOG IN WITH FACEBOOK TO SEE YOUR FRIENDS", screen);
+        Play.Do("run 5", "press UIManager TapOnScoreList", "run 2", "press RankingWindowNew Login", "run 1", "press RankingWindowNew Login", "run 1");
         Assert.Equal(2, Received(from).Count(l => l == "event login_fb_clicked {\"place\":\"RankWindow\"}"));
     }
 

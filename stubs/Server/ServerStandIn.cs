@@ -1,6 +1,6 @@
 // Stand-in for the game's servers: an HttpListener on http://127.0.0.1:PORT/ with a JSON tree kept
-// in memory. Leaderboard (Firebase-like REST): POST /users.json, GET /users.json[?orderBy=..&equalTo=..
-// &limitToFirst/limitToLast=N], GET and PATCH /users/KEY.json; country look-up: GET /json;
+// in memory. Leaderboard (Firebase-like REST): POST /users.json, GET /users.json?orderBy=..[&equalTo=..]
+// [&limitToLast=N], GET and PATCH /users/KEY.json; country look-up: GET /json;
 // analytics: POST /bulk (each command printed). Every request is logged as "METHOD path".
 using System;
 using System.Collections.Generic;
@@ -131,8 +131,8 @@ public static class ServerStandIn {
             return Write(new JsonObject { ["name"] = key.ToString() });
         }
 
-        // PATCH /users/KEY.json: merges the body's members into the record (null removes one),
-        // making the record if missing; answers the record.
+        // PATCH /users/KEY.json: merges the body's members into the record, making the record if
+        // missing; answers the record.
         string Patch(string key, string body, ref int status) {
             JsonObject changes = Parse(body) as JsonObject;
             if (changes == null) {
@@ -145,25 +145,17 @@ public static class ServerStandIn {
                 users[key] = record;
             }
             foreach (KeyValuePair<string, JsonNode> change in changes) {
-                if (change.Value == null) {
-                    record.Remove(change.Key);
-                } else {
-                    record[change.Key] = change.Value.DeepClone();
-                }
+                record[change.Key] = change.Value == null ? null : change.Value.DeepClone();
             }
             return Write(record);
         }
 
-        // GET /users.json: all records, or those orderBy / equalTo / limitToFirst / limitToLast pick
-        // (ordered as Firebase orders them; the answer is an object, so clients sort).
+        // GET /users.json: the records orderBy / equalTo / limitToLast pick (ordered as Firebase
+        // orders them; the answer is an object, so clients sort).
         string Query(NameValueCollection query, ref int status) {
-            if (query.Count == 0) {
-                return Write(users);
-            }
             string orderBy = null;
             JsonNode equalTo = null;
             bool hasEqualTo = false;
-            int limitToFirst = -1;
             int limitToLast = -1;
             foreach (string name in query.AllKeys) {
                 string value = query[name];
@@ -181,7 +173,6 @@ public static class ServerStandIn {
                         status = 400;
                         return Error("equalTo must be a valid JSON value");
                     }
-                } else if (name == "limitToFirst" && int.TryParse(value, out limitToFirst) && limitToFirst > 0) {
                 } else if (name == "limitToLast" && int.TryParse(value, out limitToLast) && limitToLast > 0) {
                 } else {
                     status = 400;
@@ -190,11 +181,7 @@ public static class ServerStandIn {
             }
             if (orderBy == null) {
                 status = 400;
-                return Error("orderBy must be defined when other query parameters are defined");
-            }
-            if (limitToFirst > 0 && limitToLast > 0) {
-                status = 400;
-                return Error("limitToFirst and limitToLast cannot both be used");
+                return Error("orderBy must be defined");
             }
             List<KeyValuePair<string, JsonNode>> picked = new List<KeyValuePair<string, JsonNode>>();
             foreach (KeyValuePair<string, JsonNode> entry in users) {
@@ -207,9 +194,6 @@ public static class ServerStandIn {
                 int order = Compare(Child(a, orderBy), Child(b, orderBy));
                 return order != 0 ? order : string.CompareOrdinal(a.Key, b.Key);
             });
-            if (limitToFirst > 0 && picked.Count > limitToFirst) {
-                picked.RemoveRange(limitToFirst, picked.Count - limitToFirst);
-            }
             if (limitToLast > 0 && picked.Count > limitToLast) {
                 picked.RemoveRange(0, picked.Count - limitToLast);
             }

@@ -11,20 +11,13 @@ using System.Runtime.CompilerServices;
 namespace UnityEngine {
     /// <summary>What the host (the start program or a test) drives: scene building, frames, input, settings.</summary>
     public static class EngineHost {
-        public static int ScreenWidth = 1280, ScreenHeight = 720;
         /// <summary>Builds the scene's objects; used by LoadScene() and SceneManager.LoadScene.</summary>
         public static Action SceneBuilder;
         /// <summary>Exceptions thrown from scripts' callbacks and coroutines (each also written to stderr).</summary>
         public static List<Exception> Errors { get; } = new List<Exception>();
-        /// <summary>URLs handed to Application.OpenURL.</summary>
-        public static List<string> OpenedUrls { get; } = new List<string>();
-        /// <summary>Input.mousePosition (screen pixels); the middle of the screen unless the host sets it.</summary>
-        public static Vector3? MousePosition;
-        /// <summary>Set by Application.Quit.</summary>
-        public static bool QuitRequested;
 
         /// <summary>The PlayerPrefs file; setting it (re)loads the prefs from it.</summary>
-        public static string PrefsPath { get { return PlayerPrefs.path; } set { PlayerPrefs.Load(value); } }
+        public static string PrefsPath { set { PlayerPrefs.Load(value); } }
         static string persistentPath;
         /// <summary>Application.persistentDataPath (default: "data" under the current directory).</summary>
         public static string PersistentDataPath {
@@ -39,11 +32,11 @@ namespace UnityEngine {
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         static readonly List<Object> destroyQueue = new List<Object>();
-        static readonly List<KeyValuePair<Object, double>> delayedDestroys = new List<KeyValuePair<Object, double>>();
         static bool holding, sceneLoadPending, needCompact;
         static int orderCounter;
-        internal static double time, unscaledTime, fixedAccum, levelLoadTime;
-        internal static float timeScale = 1f, frameDelta, unscaledFrameDelta, fixedDeltaTime = 0.02f;
+        internal static double time, unscaledTime, fixedAccum;
+        internal static float timeScale = 1f, frameDelta, unscaledFrameDelta;
+        internal const float fixedDeltaTime = 0.02f;
         internal static bool inFixed;
         internal static int frameCount;
         static HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>(), downKeys = new HashSet<KeyCode>();
@@ -53,7 +46,6 @@ namespace UnityEngine {
             public MonoBehaviour owner;
             public string name;
             public double at;
-            public float repeat;
             public bool cancelled;
         }
 
@@ -67,14 +59,13 @@ namespace UnityEngine {
             }
             foreach (var c in components) c.destroyed = true;
             objects.Clear(); components.Clear(); startQueue.Clear(); coroutines.Clear(); invokes.Clear();
-            destroyQueue.Clear(); delayedDestroys.Clear();
+            destroyQueue.Clear();
             holding = sceneLoadPending = needCompact = false;
-            time = unscaledTime = fixedAccum = levelLoadTime = 0;
-            timeScale = 1f; frameDelta = unscaledFrameDelta = 0; fixedDeltaTime = 0.02f; frameCount = 0; inFixed = false;
+            time = unscaledTime = fixedAccum = 0;
+            timeScale = 1f; frameDelta = unscaledFrameDelta = 0; frameCount = 0; inFixed = false;
             pendingKeys.Clear(); downKeys.Clear(); pendingMouse.Clear(); downMouse.Clear();
-            MousePosition = null; QuitRequested = false;
             Physics2D.ResetState();
-            Errors.Clear(); OpenedUrls.Clear();
+            Errors.Clear();
         }
 
         /// <summary>Runs SceneBuilder with lifecycle held, then Awake and OnEnable component by component in creation order.</summary>
@@ -85,7 +76,6 @@ namespace UnityEngine {
             } finally {
                 holding = false;
             }
-            levelLoadTime = time;
             foreach (var c in components.ToArray())
                 if (!c.destroyed && IsLive(c.go)) Activate(c);
         }
@@ -102,7 +92,7 @@ namespace UnityEngine {
 
             RunStarts();
             fixedAccum += frameDelta;
-            while (fixedAccum + 1e-7 >= fixedDeltaTime && fixedDeltaTime > 0) {
+            while (fixedAccum + 1e-7 >= fixedDeltaTime) {
                 fixedAccum -= fixedDeltaTime;
                 inFixed = true;
                 try {
@@ -118,7 +108,7 @@ namespace UnityEngine {
             RunInvokes();
             RunCoroutines(false);
             foreach (var c in components.ToArray())
-                if (c.enabledLive && !c.destroyed) c.EngineTick(frameDelta, unscaledFrameDelta);
+                if (c.enabledLive && !c.destroyed) c.EngineTick(frameDelta);
             Broadcast("LateUpdate");
             Renderer.UpdateVisibility(components);
             RunCoroutines(true);
@@ -137,12 +127,18 @@ namespace UnityEngine {
         /// <summary>The mouse button (0 = tap) is down during the next frame only.</summary>
         public static void MouseDown(int button) { pendingMouse.Add(button); }
 
-        /// <summary>OnApplicationPause(paused) then OnApplicationFocus(!paused) on the scripts of active objects.</summary>
+        /// <summary>OnApplicationPause(paused) on the scripts of active objects.</summary>
         public static void Pause(bool paused) {
             foreach (var c in components.ToArray())
                 if (c is MonoBehaviour && c.awoken && !c.destroyed && IsLive(c.go)) Call(c, "OnApplicationPause", paused, true);
+        }
+
+        /// <summary>The player leaves the game: Pause(true), OnApplicationQuit, then every object destroyed (OnDisable, OnDestroy).</summary>
+        public static void Quit() {
+            Pause(true);
             foreach (var c in components.ToArray())
-                if (c is MonoBehaviour && c.awoken && !c.destroyed && IsLive(c.go)) Call(c, "OnApplicationFocus", !paused, true);
+                if (c is MonoBehaviour && c.awoken && !c.destroyed && IsLive(c.go)) Call(c, "OnApplicationQuit");
+            foreach (var g in Roots) DestroyNow(g);
         }
 
         /// <summary>Root objects of the scene (DontDestroyOnLoad ones too), creation order; no prefabs, no destroyed.</summary>
@@ -167,7 +163,7 @@ namespace UnityEngine {
 
         // ---- registry ----
         internal static int NextOrder() { return ++orderCounter; }
-        internal static void RegisterObject(GameObject g) { g.order = NextOrder(); objects.Add(g); }
+        internal static void RegisterObject(GameObject g) { objects.Add(g); }
 
         internal static bool IsLive(GameObject g) {
             return (object)g != null && !g.destroyed && !g.prefab && g.activeInHierarchy;
@@ -177,32 +173,16 @@ namespace UnityEngine {
             foreach (var g in objects.ToArray()) if (IsLive(g)) yield return g;
         }
 
+        /// <summary>The live components of a component type.</summary>
         internal static List<Object> FindLive(Type type) {
             var l = new List<Object>();
-            if (type == typeof(GameObject)) {
-                foreach (var g in LiveObjects()) l.Add(g);
-            } else if (typeof(Component).IsAssignableFrom(type) || type.IsInterface || type == typeof(Object)) {
-                foreach (var g in LiveObjects())
-                    foreach (var c in g.comps) if (type.IsInstanceOfType(c) && !c.destroyed) l.Add(c);
-            }
+            foreach (var g in LiveObjects())
+                foreach (var c in g.comps) if (type.IsInstanceOfType(c) && !c.destroyed) l.Add(c);
             return l;
         }
 
         internal static GameObject FindObject(string name) {
-            if (name == null) return null;
-            if (name.IndexOf('/') < 0) {
-                foreach (var g in LiveObjects()) if (g.name == name) return g;
-                return null;
-            }
-            bool rooted = name.StartsWith("/");
-            string trimmed = name.TrimStart('/');
-            int slash = trimmed.IndexOf('/');
-            string first = slash < 0 ? trimmed : trimmed.Substring(0, slash), rest = slash < 0 ? "" : trimmed.Substring(slash + 1);
-            foreach (var g in LiveObjects()) {
-                if (g.name != first || (rooted && g.transform.par != null)) continue;
-                var t = rest.Length == 0 ? g.transform : g.transform.Find(rest);
-                if (t != null && IsLive(t.go)) return t.go;
-            }
+            foreach (var g in LiveObjects()) if (g.name == name) return g;
             return null;
         }
 
@@ -213,13 +193,10 @@ namespace UnityEngine {
 
         internal static Component AddComponent(GameObject go, Type type) {
             if (go.destroyed) throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
-            if (type == null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract)
-                throw new ArgumentException("AddComponent: " + type + " is not a component type");
             if (type == typeof(Transform)) return go.transform;
             if (type == typeof(RectTransform)) return go.transform as RectTransform ?? ReplaceTransform(go);
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var rt in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (rt != null && rt != type && go.GetComponent(rt) == null) AddComponent(go, rt);
+                if (req.m_Type0 != type && go.GetComponent(req.m_Type0) == null) AddComponent(go, req.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
             c.go = go;
             c.order = NextOrder();
@@ -342,11 +319,9 @@ namespace UnityEngine {
             return m == null ? null : m.method;
         }
 
-        internal static bool Call(Component c, string method, object arg = null, bool withArg = false) {
+        internal static void Call(Component c, string method, object arg = null, bool withArg = false) {
             var msg = FindMsg(c.GetType(), method, withArg ? 1 : 0);
-            if (msg == null) return false;
-            Invoke(c, msg, arg);
-            return true;
+            if (msg != null) Invoke(c, msg, arg);
         }
 
         static void Invoke(Component c, Msg msg, object arg) {
@@ -364,18 +339,14 @@ namespace UnityEngine {
             Console.Error.WriteLine("Exception: " + e);
         }
 
-        /// <summary>Calls the method on every script of an active object; true if any had it.</summary>
-        internal static bool SendMessageTo(GameObject g, string method, object value) {
-            if (!IsLive(g)) return false;
-            bool any = false;
+        /// <summary>Calls the parameterless method on every script of an active object.</summary>
+        internal static void SendMessageTo(GameObject g, string method) {
+            if (!IsLive(g)) return;
             foreach (var c in g.comps.ToArray()) {
                 if (!(c is MonoBehaviour) || c.destroyed) continue;
-                var msg = FindMsg(c.GetType(), method, value != null ? 1 : 0);
-                if (msg == null) continue;
-                any = true;
-                Invoke(c, msg, value);
+                var msg = FindMsg(c.GetType(), method, 0);
+                if (msg != null) Invoke(c, msg, null);
             }
-            return any;
         }
 
         /// <summary>Calls a message on the enabled scripts of an active object (physics and visibility events).</summary>
@@ -392,7 +363,7 @@ namespace UnityEngine {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = owner, root = routine, methodName = name };
+            var co = new Coroutine { owner = owner, methodName = name };
             co.stack.Push(routine);
             coroutines.Add(co);
             Step(co);
@@ -465,19 +436,16 @@ namespace UnityEngine {
         }
 
         // ---- invokes ----
-        internal static void AddInvoke(MonoBehaviour owner, string name, float delay, float repeat) {
-            invokes.Add(new InvokeEntry { owner = owner, name = name, at = time + delay, repeat = repeat });
+        internal static void AddInvoke(MonoBehaviour owner, string name, float delay) {
+            invokes.Add(new InvokeEntry { owner = owner, name = name, at = time + delay });
         }
-
-
 
         static void RunInvokes() {
             var due = invokes.FindAll(e => !e.cancelled && time + 1e-6 >= e.at);
             due.Sort((a, b) => a.at.CompareTo(b.at));
             foreach (var e in due) {
-                if (e.cancelled) continue;
-                if (e.owner.destroyed) { e.cancelled = true; continue; }
-                if (e.repeat > 0) e.at += e.repeat; else e.cancelled = true;
+                e.cancelled = true;
+                if (e.owner.destroyed) continue;
                 var msg = FindMsg(e.owner.GetType(), e.name, 0);
                 if (msg == null || msg.args != 0) {
                     Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.name + " couldn't be called.");
@@ -489,10 +457,9 @@ namespace UnityEngine {
         }
 
         // ---- destroy and scenes ----
-        internal static void QueueDestroy(Object obj, float t) {
+        internal static void QueueDestroy(Object obj) {
             if ((object)obj == null || obj.destroyed) return;
-            if (t > 0) delayedDestroys.Add(new KeyValuePair<Object, double>(obj, time + t));
-            else destroyQueue.Add(obj);
+            destroyQueue.Add(obj);
         }
 
         internal static void DestroyNow(Object obj) {
@@ -509,16 +476,12 @@ namespace UnityEngine {
                 }
                 if (g.transform.par != null) g.transform.par.kids.Remove(g.transform);
                 needCompact = true;
-            } else if (obj is Transform) {
-                Debug.LogError("Destroying the transform component is not allowed; destroy the GameObject instead.");
             } else if (obj is Component comp) {
                 Deactivate(comp, true);
                 if (comp.awoken && comp is MonoBehaviour) Call(comp, "OnDestroy");
                 comp.destroyed = true;
                 if (comp.go != null) comp.go.comps.Remove(comp);
                 needCompact = true;
-            } else {
-                obj.destroyed = true;
             }
         }
 
@@ -530,8 +493,7 @@ namespace UnityEngine {
         }
 
         internal static void MarkDontDestroy(Object target) {
-            GameObject g = target as GameObject ?? (target as Component)?.go;
-            if (g == null) return;
+            GameObject g = target as GameObject ?? ((Component)target).go;
             if (g.transform.par != null) {
                 Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
                 return;
@@ -542,12 +504,6 @@ namespace UnityEngine {
         internal static void RequestSceneLoad() { sceneLoadPending = true; }
 
         static void EndOfFrame() {
-            for (int i = 0; i < delayedDestroys.Count; i++) {
-                if (time + 1e-6 >= delayedDestroys[i].Value) {
-                    destroyQueue.Add(delayedDestroys[i].Key);
-                    delayedDestroys.RemoveAt(i--);
-                }
-            }
             while (destroyQueue.Count > 0) {
                 var list = destroyQueue.ToArray();
                 destroyQueue.Clear();
@@ -583,24 +539,16 @@ namespace UnityEngine {
     static class Cloner {
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 
-        internal static Object Clone(Object original, Transform parent, bool hasPos, Vector3 pos, Quaternion rot, bool worldStays) {
+        internal static Object Clone(Object original, bool hasPos, Vector3 pos, Quaternion rot) {
             if ((object)original == null || original.destroyed) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject src = original as GameObject ?? (original as Component)?.go;
-            if (src == null) return CloneAsset(original);
+            GameObject src = original as GameObject ?? ((Component)original).go;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var pairs = new List<KeyValuePair<Component, Component>>();
             GameObject root = CloneTree(src, null, map, pairs);
             root.name = src.name + "(Clone)";
             foreach (var p in pairs) CopyFields(p.Key, p.Value, map);
             Transform st = src.transform, t = root.transform;
-            if (parent == null) {
-                t.lp = st.position; t.lr = st.rotation;
-            } else {
-                t.par = parent;
-                parent.kids.Add(t);
-                if (worldStays) { t.position = st.position; t.rotation = st.rotation; }
-                if (parent.go.prefab) foreach (var g in root.Subtree(true)) g.prefab = true;
-            }
+            t.lp = st.position; t.lr = st.rotation;
             if (hasPos) { t.position = pos; t.rotation = rot; }
             EngineHost.SyncTree(root);
             return original is GameObject ? root : (Object)map[original];
@@ -609,7 +557,6 @@ namespace UnityEngine {
         static GameObject CloneTree(GameObject src, Transform parentClone, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> pairs) {
             var g = new GameObject(src.name);
             g.tag = src.tag;
-            g.layer = src.layer;
             g.activeFlag = src.activeFlag;
             map[src] = g;
             Transform st = src.transform, dt = g.transform;
@@ -630,15 +577,6 @@ namespace UnityEngine {
             }
             foreach (var k in st.kids) CloneTree(k.go, dt, map, pairs);
             return g;
-        }
-
-        static Object CloneAsset(Object original) {
-            var n = (Object)RuntimeHelpers.GetUninitializedObject(original.GetType());
-            var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance) { [original] = n };
-            CopyFields(original, n, map);
-            n.id = Object.NewId();
-            n.name = original.name + "(Clone)";
-            return n;
         }
 
         /// <summary>Instance fields down to the engine's bookkeeping classes (Object, Component, Transform).</summary>

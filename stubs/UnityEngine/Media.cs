@@ -1,6 +1,5 @@
 // Part of the stand-in for the Unity engine: cameras, renderers, textures, sprites, text, audio, animation, particles (values only).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
@@ -9,7 +8,6 @@ namespace UnityEngine {
     public class Camera : Behaviour {
         public float orthographicSize = 5f;
         public bool orthographic = true;
-        float aspectValue = -1;
 
         /// <summary>The first enabled camera on an active object tagged MainCamera.</summary>
         public static Camera main {
@@ -18,7 +16,6 @@ namespace UnityEngine {
                 return null;
             }
         }
-        public float aspect { get { return aspectValue > 0 ? aspectValue : (float)Screen.width / Screen.height; } set { aspectValue = value; } }
         float UnitsPerPixel { get { return 2f * orthographicSize / Screen.height; } }
 
         /// <summary>Orthographic: camera position + (screen - half screen) * (2 * orthographicSize / screen height); z = camera z + screen z.</summary>
@@ -31,7 +28,7 @@ namespace UnityEngine {
         /// <summary>The world rect the camera shows (orthographic).</summary>
         internal Rect ViewRect() {
             Vector3 c = transform.position;
-            float h = orthographicSize, w = h * aspect;
+            float h = orthographicSize, w = h * ((float)Screen.width / Screen.height);
             return new Rect(c.x - w, c.y - h, 2 * w, 2 * h);
         }
     }
@@ -47,16 +44,15 @@ namespace UnityEngine {
         public Material material {
             get {
                 if (!ownMaterial) {
-                    m_Material = m_Material == null ? new Material((Shader)null) : new Material(m_Material);
+                    m_Material = m_Material == null ? new Material() : new Material(m_Material);
                     ownMaterial = true;
                 }
                 return m_Material;
             }
-            set { m_Material = value; ownMaterial = true; }
         }
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
-        /// <summary>OnBecameVisible / OnBecameInvisible when a renderer's bounds enter or leave every camera's view.</summary>
+        /// <summary>OnBecameInvisible when a renderer's bounds leave every camera's view (no script takes OnBecameVisible).</summary>
         internal static void UpdateVisibility(List<Component> all) {
             var views = new List<Rect>();
             foreach (var cam in EngineHost.LiveComponents<Camera>()) views.Add(cam.ViewRect());
@@ -69,7 +65,7 @@ namespace UnityEngine {
                     if (b.min.x <= v.xMax && b.max.x >= v.xMin && b.min.y <= v.yMax && b.max.y >= v.yMin) { visible = true; break; }
                 if (visible == r.visibleState) continue;
                 r.visibleState = visible;
-                EngineHost.SendEvent(r.go, visible ? "OnBecameVisible" : "OnBecameInvisible", null, false);
+                if (!visible) EngineHost.SendEvent(r.go, "OnBecameInvisible", null, false);
             }
         }
     }
@@ -82,8 +78,7 @@ namespace UnityEngine {
                 Vector3 p = transform.position;
                 if (sprite == null) return new Bounds(p, Vector3.zero);
                 Vector3 s = transform.lossyScale;
-                float ppu = sprite.pixelsPerUnit > 0 ? sprite.pixelsPerUnit : 100f;
-                Vector2 size = sprite.rect.size / ppu, centre = (sprite.rect.size / 2f - sprite.pivot) / ppu;
+                Vector2 size = sprite.rect.size / 100f, centre = (sprite.rect.size / 2f - sprite.pivot) / 100f;
                 return new Bounds(p + new Vector3(centre.x * s.x, centre.y * s.y, 0), new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), 0));
             }
         }
@@ -91,44 +86,33 @@ namespace UnityEngine {
     public class MeshRenderer : Renderer { }
     public class ParticleSystemRenderer : Renderer { }
 
-    public class Shader : Object {
-    }
-
     public class Material : Object {
         Dictionary<string, Color> colors = new Dictionary<string, Color>();
         Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-        public Shader shader;
-        public int renderQueue = 2000;
-        public Vector2 mainTextureOffset, mainTextureScale = Vector2.one;
 
-        internal Material() : this((Shader)null) { }
-        public Material(Shader shader) { this.shader = shader; name = shader == null ? "Material" : shader.name; }
+        internal Material() { name = "Material"; }
         public Material(Material source) {
-            if (source == null) return;
-            shader = source.shader; name = source.name; renderQueue = source.renderQueue;
-            mainTextureOffset = source.mainTextureOffset; mainTextureScale = source.mainTextureScale;
+            name = source.name;
             colors = new Dictionary<string, Color>(source.colors);
             textures = new Dictionary<string, Texture>(source.textures);
         }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+        public Texture mainTexture { set { textures["_MainTex"] = value; } }
         public Color color { set { SetColor("_Color", value); } }
         public void SetColor(string name, Color value) { colors[name] = value; }
-        public void SetTexture(string name, Texture t) { textures[name] = t; }
-        public Texture GetTexture(string name) { return textures.TryGetValue(name, out var t) ? t : null; }
     }
 
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, BGRA32 = 14, ETC_RGB4 = 34 }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
     public class Texture : Object {
-        internal int w = 2, h = 2;
-        public virtual int width { get { return w; } set { w = value; } }
-        public virtual int height { get { return h; } set { h = value; } }
+        internal int w, h;
+        public int width { get { return w; } }
+        public int height { get { return h; } }
     }
 
     /// <summary>Holds a pixel buffer (row 0 at the bottom); EncodeToPNG writes a real PNG of it.</summary>
     public class Texture2D : Texture {
         Color[] pixels;
-        public TextureFormat format = TextureFormat.RGBA32;
+        readonly TextureFormat format;
 
         internal Texture2D() : this(2, 2) { }
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
@@ -137,18 +121,18 @@ namespace UnityEngine {
             this.format = format;
             pixels = new Color[w * h];
         }
-
-
-        public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = c; }
         public void Apply() { }
         /// <summary>Reads from the screen, which is blank (black) here.</summary>
         public void ReadPixels(Rect source, int destX, int destY) {
             for (int j = 0; j < (int)source.height; j++)
-                for (int i = 0; i < (int)source.width; i++) SetPixel(destX + i, destY + j, Color.black);
+                for (int i = 0; i < (int)source.width; i++) {
+                    int x = destX + i, y = destY + j;
+                    if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = Color.black;
+                }
         }
 
         public byte[] EncodeToPNG() {
-            bool alpha = format != TextureFormat.RGB24 && format != TextureFormat.RGB565 && format != TextureFormat.ETC_RGB4 && format != TextureFormat.DXT1;
+            bool alpha = format != TextureFormat.RGB24;
             int bpp = alpha ? 4 : 3, stride = 1 + w * bpp;
             var raw = new byte[h * stride];
             for (int row = 0; row < h; row++) {
@@ -207,31 +191,24 @@ namespace UnityEngine {
         }
     }
 
-
     public class Sprite : Object {
         public Texture2D texture;
-        public Rect rect, textureRect;
-        /// <summary>In pixels, as in Unity.</summary>
+        public Rect rect;
+        /// <summary>In pixels, as in Unity; 100 pixels a unit.</summary>
         public Vector2 pivot;
-        public float pixelsPerUnit = 100f;
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) {
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) {
             return new Sprite {
-                texture = texture, rect = rect, textureRect = rect, pixelsPerUnit = pixelsPerUnit,
+                texture = texture, rect = rect,
                 pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height),
-                name = texture != null ? texture.name : "Sprite"
+                name = texture.name
             };
         }
     }
 
-    public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
+    public enum FontStyle { Normal = 0 }
 
     public class Font : Object {
-        public Material material;
-        public int fontSize = 16;
         public bool dynamic = true;
-        public Font() { }
-        public Font(string name) { this.name = name; }
         public void RequestCharactersInTexture(string characters, int size, FontStyle style) { }
     }
 
@@ -241,20 +218,18 @@ namespace UnityEngine {
         public Color color = Color.white;
     }
 
-    public class GUIElement : Behaviour { }
-    public class GUIText : GUIElement {
+    public class GUIText : Behaviour {
         public string text = "";
         [SerializeField] Material m_Material;
-        public Material material { get { return m_Material ?? (m_Material = new Material((Shader)null)); } set { m_Material = value; } }
+        public Material material { get { return m_Material ?? (m_Material = new Material()); } }
     }
 
-
+    /// <summary>One second long.</summary>
     public class AudioClip : Object {
-        public int samples = 44100, frequency = 44100, channels = 1;
-        public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
+        public float length { get { return 1f; } }
     }
 
-    /// <summary>Plays nothing; isPlaying is true from Play until Stop/Pause or the clip's length (real time) unless it loops.</summary>
+    /// <summary>Plays nothing; keeps whether it plays and where (real time): from Play until Pause or the clip's end, unless it loops.</summary>
     public class AudioSource : Behaviour {
         public AudioClip clip;
         public bool loop, playOnAwake = true;
@@ -262,9 +237,8 @@ namespace UnityEngine {
         [NonSerialized] bool playing;
         [NonSerialized] float startedAt;
         [NonSerialized] float pausedTime;
-        public float time {
-            get { return !playing || clip == null ? pausedTime : loop && clip.length > 0 ? (Time.unscaledTime - startedAt) % clip.length : Math.Min(clip.length, Time.unscaledTime - startedAt); }
-            set { startedAt = Time.unscaledTime - value; pausedTime = value; }
+        float time {
+            get { return !playing || clip == null ? pausedTime : loop ? (Time.unscaledTime - startedAt) % clip.length : Math.Min(clip.length, Time.unscaledTime - startedAt); }
         }
         public void Play() { if (clip == null) return; playing = true; startedAt = Time.unscaledTime; }
         public void Pause() { if (playing) { pausedTime = time; playing = false; } }
@@ -272,16 +246,12 @@ namespace UnityEngine {
         internal override void EngineDisable() { playing = false; }
     }
 
-    public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
-
     /// <summary>Keeps parameters (triggers live among the bools, as GetBool reads them in Unity) and fires the host's animation events.</summary>
     public class Animator : Behaviour {
         public float speed = 1f;
-        public AnimatorUpdateMode updateMode;
         Dictionary<string, bool> bools = new Dictionary<string, bool>();
         List<AnimEvent> events = new List<AnimEvent>();
         [NonSerialized] List<AnimEvent> pending = new List<AnimEvent>();
-        static readonly Dictionary<int, string> hashNames = new Dictionary<int, string>();
 
         [Serializable]
         class AnimEvent {
@@ -294,51 +264,41 @@ namespace UnityEngine {
             events.Add(new AnimEvent { trigger = trigger, seconds = seconds, method = method });
         }
 
-        static string NameOf(int id) { lock (hashNames) return hashNames.TryGetValue(id, out var n) ? n : id.ToString(); }
-
         public void SetTrigger(string name) {
             bools[name] = true;
             foreach (var e in events)
-                if (e.trigger == name) pending.Add(new AnimEvent { trigger = name, method = e.method, seconds = e.seconds });
+                if (e.trigger == name) pending.Add(new AnimEvent { method = e.method, seconds = e.seconds });
         }
-        public void SetTrigger(int id) { SetTrigger(NameOf(id)); }
         public void ResetTrigger(string name) { bools[name] = false; }
-        public void ResetTrigger(int id) { ResetTrigger(NameOf(id)); }
         public void SetBool(string name, bool value) { bools[name] = value; }
-        public void SetBool(int id, bool value) { SetBool(NameOf(id), value); }
 
-        internal override void EngineTick(float dt, float unscaledDt) {
+        internal override void EngineTick(float dt) {
             if (pending.Count == 0) return;
-            Advance((updateMode == AnimatorUpdateMode.UnscaledTime ? unscaledDt : dt) * speed);
+            Advance(dt * speed);
         }
         void Advance(float d) {
-            if (pending.Count == 0) return;
             foreach (var p in pending.ToArray()) {
                 p.seconds -= d;
                 if (p.seconds > 0) continue;
                 pending.Remove(p);
-                EngineHost.SendMessageTo(go, p.method, null);
+                EngineHost.SendMessageTo(go, p.method);
             }
         }
     }
 
-
     public class AnimationState {
-        public string name;
-        public float speed = 1f, time, weight = 1f, length = 1f;
+        public float time;
         public bool enabled;
-        public WrapMode wrapMode;
     }
 
-    /// <summary>Legacy animation: states with speed/time/length; playing advances time, nothing moves.</summary>
-    public class Animation : Behaviour, IEnumerable {
-        public WrapMode wrapMode;
+    /// <summary>Legacy animation: clips of 1 s that play once; playing advances time, nothing moves.</summary>
+    public class Animation : Behaviour {
         Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
         public AnimationState this[string name] {
             get {
                 if (!states.TryGetValue(name, out var s)) {
-                    s = new AnimationState { name = name };
+                    s = new AnimationState();
                     states[name] = s;
                 }
                 return s;
@@ -351,75 +311,40 @@ namespace UnityEngine {
             s.time = 0;
             return true;
         }
-        public IEnumerator GetEnumerator() { return new List<AnimationState>(states.Values).GetEnumerator(); }
 
-        internal override void EngineTick(float dt, float unscaledDt) {
+        internal override void EngineTick(float dt) {
             foreach (var s in states.Values) {
                 if (!s.enabled) continue;
-                s.time += dt * s.speed;
-                var mode = s.wrapMode == WrapMode.Default ? wrapMode : s.wrapMode;
-                if (s.length <= 0 || s.time < s.length) continue;
-                if (mode == WrapMode.Loop || mode == WrapMode.PingPong) s.time %= s.length;
-                else if (mode != WrapMode.ClampForever) { s.enabled = false; s.time = 0; }
+                s.time += dt;
+                if (s.time < 1f) continue;
+                s.enabled = false; s.time = 0;
             }
         }
     }
 
-
-
-    /// <summary>Emits nothing; keeps its settings and playing state.</summary>
+    /// <summary>Emits nothing.</summary>
     public class ParticleSystem : Component {
-        public bool playOnAwake = true;
-        [NonSerialized] bool playing;
-        internal override void EngineEnable() { if (playOnAwake) playing = true; }
-        internal override void EngineDisable() { playing = false; }
     }
 
     public class TextAsset : Object {
         readonly string content;
-        readonly byte[] data;
-        public TextAsset() : this("", new byte[0]) { }
         internal TextAsset(string name, byte[] bytes) {
             this.name = name;
-            data = bytes;
             content = System.Text.Encoding.UTF8.GetString(bytes);
             if (content.Length > 0 && content[0] == '\uFEFF') content = content.Substring(1);
         }
         public string text { get { return content; } }
-        public override string ToString() { return content; }
     }
 
     public static class Resources {
-        /// <summary>TextAsset from AppContext.BaseDirectory/Resources/path.* (any extension; null when no file); other asset types as blank placeholders.</summary>
-        public static Object Load(string path, Type type) {
-            if (type == null) type = typeof(Object);
-            string file = FindFile(path);
-            if (type == typeof(TextAsset) || ((type == typeof(Object)) && file != null)) {
-                if (file == null) return null;
-                return new TextAsset(Path.GetFileName(path), File.ReadAllBytes(file));
-            }
+        /// <summary>TextAsset from AppContext.BaseDirectory/Resources/path.* (any extension; null when no file); a Sprite or Texture2D as a blank placeholder.</summary>
+        public static T Load<T>(string path) where T : Object {
             string name = Path.GetFileName(path);
-            if (type == typeof(Sprite)) {
-                var tex = new Texture2D(100, 100) { name = name };
-                var s = Sprite.Create(tex, new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f));
-                s.name = name;
-                return s;
-            }
-            if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(100, 100) { name = name };
-            if (type == typeof(Material)) return new Material((Shader)null) { name = name };
-            if (type == typeof(AudioClip)) return new AudioClip { name = name };
-            if (type == typeof(Font)) return new Font(name);
-            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type == typeof(Object)) return null;
-            try {
-                var o = (Object)Activator.CreateInstance(type, true);
-                o.name = name;
-                return o;
-            } catch (MissingMethodException) {
-                return null;
-            }
+            if (typeof(T) == typeof(Sprite)) return Sprite.Create(new Texture2D(100, 100) { name = name }, new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f)) as T;
+            if (typeof(T) == typeof(Texture2D)) return new Texture2D(100, 100) { name = name } as T;
+            string file = FindFile(path);
+            return file == null ? null : new TextAsset(name, File.ReadAllBytes(file)) as T;
         }
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 
         static string FindFile(string path) {

@@ -5,12 +5,9 @@ using System.Collections.Generic;
 using System.Reflection;
 
 namespace UnityEngine {
-    public enum Space { World = 0, Self = 1 }
-
     public class Object {
         static int nextId;
         internal int id = ++nextId;
-        internal static int NewId() { return ++nextId; }
         internal bool destroyed;
         string objName = "";
 
@@ -32,23 +29,12 @@ namespace UnityEngine {
         public override int GetHashCode() { return id; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t) { EngineHost.QueueDestroy(obj, t); }
+        public static void Destroy(Object obj) { EngineHost.QueueDestroy(obj); }
         public static void DontDestroyOnLoad(Object target) { EngineHost.MarkDontDestroy(target); }
 
-        public static Object Instantiate(Object original) { return Cloner.Clone(original, null, false, Vector3.zero, Quaternion.identity, false); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
-            return Cloner.Clone(original, null, true, position, rotation, false);
-        }
-        public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) {
-            return Cloner.Clone(original, parent, false, Vector3.zero, Quaternion.identity, worldPositionStays);
-        }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, false, Vector3.zero, Quaternion.identity); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {
-            return (T)Instantiate((Object)original, position, rotation);
-        }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object {
-            return (T)Instantiate((Object)original, parent, worldPositionStays);
+            return (T)Cloner.Clone(original, true, position, rotation);
         }
 
         public static Object FindObjectOfType(Type type) {
@@ -70,20 +56,15 @@ namespace UnityEngine {
 
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go == null ? null : go.transform; } }
-        public override string name {
-            get { return go != null ? go.name : base.name; }
-            set { if (go != null) go.name = value; else base.name = value; }
-        }
+        public override string name { get { return go != null ? go.name : base.name; } }
         internal virtual bool EnabledFlag { get { return true; } }
         internal virtual void EngineEnable() { }
         internal virtual void EngineDisable() { }
-        internal virtual void EngineTick(float dt, float unscaledDt) { }
+        internal virtual void EngineTick(float dt) { }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public Component[] GetComponentsInChildren(Type t) { return go.GetComponentsInChildren(t); }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return go.GetComponentsInParent<T>(includeInactive); }
     }
 
     public class Behaviour : Component {
@@ -100,28 +81,23 @@ namespace UnityEngine {
         public static void print(object message) { Debug.Log(message); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine, null); }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-        public Coroutine StartCoroutine(string methodName, object value) {
-            MethodInfo m = EngineHost.FindMethod(GetType(), methodName, value != null ? 1 : 0);
+        public Coroutine StartCoroutine(string methodName) {
+            MethodInfo m = EngineHost.FindMethod(GetType(), methodName, 0);
             if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType)) {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
-            var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
-            return EngineHost.StartCoroutine(this, routine, methodName);
+            return EngineHost.StartCoroutine(this, (IEnumerator)m.Invoke(this, null), methodName);
         }
         public void StopCoroutine(string methodName) { EngineHost.StopCoroutines(this, c => c.methodName == methodName); }
-        public void StopCoroutine(IEnumerator routine) { EngineHost.StopCoroutines(this, c => c.root == routine); }
-        public void StopCoroutine(Coroutine routine) { EngineHost.StopCoroutines(this, c => c == routine); }
         public void StopAllCoroutines() { EngineHost.StopCoroutines(this, c => true); }
 
-        public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time, -1f); }
+        public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time); }
     }
 
     public sealed class GameObject : Object {
         internal readonly List<Component> comps = new List<Component>();
         internal bool activeFlag = true, prefab, dontDestroy;
-        internal int order;
         string tagValue = "Untagged";
 
         public GameObject() : this("New Game Object") { }
@@ -136,7 +112,6 @@ namespace UnityEngine {
 
         public Transform transform { get { return (Transform)comps[0]; } }
         public GameObject gameObject { get { return this; } }
-        public int layer { get; set; }
         public string tag {
             get { return tagValue; }
             set { tagValue = string.IsNullOrEmpty(value) ? "Untagged" : value; }
@@ -161,10 +136,6 @@ namespace UnityEngine {
         }
         public Component GetComponent(Type type) {
             foreach (var c in comps) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-            return null;
-        }
-        public Component GetComponent(string type) {
-            foreach (var c in comps) if (c.GetType().Name == type && !c.destroyed) return c;
             return null;
         }
         public T[] GetComponents<T>() {
@@ -192,29 +163,16 @@ namespace UnityEngine {
             foreach (var g in Subtree(includeInactive)) { var c = g.GetComponent<T>(); if (c != null) return c; }
             return default(T);
         }
-        public Component GetComponentInChildren(Type type) {
-            foreach (var g in Subtree(false)) { var c = g.GetComponent(type); if (c != null) return c; }
-            return null;
-        }
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) {
             var l = new List<T>();
             foreach (var g in Subtree(includeInactive)) l.AddRange(g.GetComponents<T>());
             return l.ToArray();
         }
-        public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive) {
             var l = new List<Component>();
             foreach (var g in Subtree(includeInactive)) l.AddRange(g.GetComponents(type));
             return l.ToArray();
         }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) {
-            var l = new List<T>();
-            for (var t = transform; t != null; t = t.par)
-                if (includeInactive || t.go.activeInHierarchy) l.AddRange(t.go.GetComponents<T>());
-            return l.ToArray();
-        }
-
 
         public static GameObject Find(string name) { return EngineHost.FindObject(name); }
     }
@@ -283,14 +241,10 @@ namespace UnityEngine {
         }
         public Transform FindChild(string name) { return Find(name); }
         public IEnumerator GetEnumerator() { return kids.ToArray().GetEnumerator(); }
-
     }
 
     /// <summary>A UI transform: anchoredPosition is the local position's x/y.</summary>
     public sealed class RectTransform : Transform {
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f);
-        public Vector2 pivot = new Vector2(0.5f, 0.5f);
-        public Vector2 sizeDelta = new Vector2(100, 100);
         internal RectTransform() { }
         public Vector2 anchoredPosition { get { return new Vector2(lp.x, lp.y); } set { lp = new Vector3(value.x, value.y, lp.z); } }
     }
@@ -303,14 +257,12 @@ namespace UnityEngine {
     }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-
     public class AsyncOperation : YieldInstruction {
     }
 
     /// <summary>A running coroutine: a stack of enumerators (nested IEnumerators) and what it waits for.</summary>
     public sealed class Coroutine : YieldInstruction {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
         internal string methodName;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
@@ -325,14 +277,13 @@ namespace UnityEngine {
     // Attributes: markers only.
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    [AttributeUsage(AttributeTargets.Class)]
     public sealed class RequireComponent : Attribute {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
     }
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class AddComponentMenu : Attribute {
         public AddComponentMenu(string menuName) { }
     }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 }

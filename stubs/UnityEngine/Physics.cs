@@ -6,13 +6,9 @@ namespace UnityEngine {
 
     public class Rigidbody2D : Component {
         public Vector2 velocity;
-        public float gravityScale = 1f;
-        public bool isKinematic;
-        public bool simulated = true;
 
         internal void Integrate(float dt) {
-            if (!simulated) return;
-            if (!isKinematic) velocity += Physics2D.gravity * gravityScale * dt;
+            velocity += Physics2D.gravity * dt;
             if (velocity.x != 0 || velocity.y != 0) {
                 Vector3 p = transform.position;
                 transform.position = new Vector3(p.x + velocity.x * dt, p.y + velocity.y * dt, p.z);
@@ -20,19 +16,10 @@ namespace UnityEngine {
         }
     }
 
-    public class Collider2D : Behaviour {
+    public abstract class Collider2D : Behaviour {
         public bool isTrigger;
-        public Vector2 offset;
-        /// <summary>The world box (axis-aligned): position + offset * lossyScale, size * |lossyScale|.</summary>
-        internal virtual Rect WorldBox() {
-            Vector3 p = transform.position, s = transform.lossyScale;
-            return new Rect(p.x + offset.x * s.x, p.y + offset.y * s.y, 0, 0);
-        }
-        internal static Rect Box(Transform t, Vector2 offset, Vector2 size) {
-            Vector3 p = t.position, s = t.lossyScale;
-            float w = Math.Abs(size.x * s.x), h = Math.Abs(size.y * s.y);
-            return new Rect(p.x + offset.x * s.x - w / 2, p.y + offset.y * s.y - h / 2, w, h);
-        }
+        /// <summary>The world box (axis-aligned).</summary>
+        internal abstract Rect WorldBox();
         public Rigidbody2D attachedRigidbody {
             get {
                 for (var t = transform; t != null; t = t.par) { var rb = t.go.GetComponent<Rigidbody2D>(); if (rb != null) return rb; }
@@ -43,28 +30,29 @@ namespace UnityEngine {
 
     public class BoxCollider2D : Collider2D {
         public Vector2 size = Vector2.one;
-        internal override Rect WorldBox() { return Box(transform, offset, size); }
+        /// <summary>Around the position, size * |lossyScale|.</summary>
+        internal override Rect WorldBox() {
+            Vector3 p = transform.position, s = transform.lossyScale;
+            float w = Math.Abs(size.x * s.x), h = Math.Abs(size.y * s.y);
+            return new Rect(p.x - w / 2, p.y - h / 2, w, h);
+        }
     }
 
-
     public struct RaycastHit2D {
-        public Vector2 point, normal, centroid;
-        public float distance, fraction;
+        public Vector2 point;
+        public float distance;
         public Collider2D collider;
     }
 
     public static class Physics2D {
         public static readonly Vector2 defaultGravity = new Vector2(0, -9.81f);
         public static Vector2 gravity = defaultGravity;
-        public static bool queriesHitTriggers = true;
-        public const int DefaultRaycastLayers = -5;
 
         // Trigger pairs overlapping after the last step.
-        static Dictionary<(int, int), (Collider2D, Collider2D)> touching = new Dictionary<(int, int), (Collider2D, Collider2D)>();
+        static HashSet<(int, int)> touching = new HashSet<(int, int)>();
 
         internal static void ResetState() {
             gravity = defaultGravity;
-            queriesHitTriggers = true;
             touching.Clear();
         }
 
@@ -78,7 +66,7 @@ namespace UnityEngine {
             return l;
         }
 
-        /// <summary>One physics step: bodies move, then trigger pairs that begin (or end) to overlap get their messages.</summary>
+        /// <summary>One physics step: bodies move, then trigger pairs that begin to overlap get OnTriggerEnter2D.</summary>
         internal static void Step(float dt) {
             foreach (var rb in EngineHost.LiveComponents<Rigidbody2D>()) rb.Integrate(dt);
 
@@ -87,7 +75,7 @@ namespace UnityEngine {
             var boxes = new Rect[n];
             var bodies = new Rigidbody2D[n];
             for (int i = 0; i < n; i++) { boxes[i] = cols[i].WorldBox(); bodies[i] = cols[i].attachedRigidbody; }
-            var now = new Dictionary<(int, int), (Collider2D, Collider2D)>();
+            var now = new HashSet<(int, int)>();
             var began = new List<(Collider2D, Collider2D)>();
             // Sweep along x: sorted by left edge, a box only meets the boxes that start before its right edge.
             var idx = new int[n];
@@ -105,21 +93,15 @@ namespace UnityEngine {
                     if (bodies[i] == null && bodies[j] == null) continue;
                     if (!Overlaps(boxes[i], boxes[j])) continue;
                     var key = a.id < b.id ? (a.id, b.id) : (b.id, a.id);
-                    now[key] = (a, b);
-                    if (!touching.ContainsKey(key)) began.Add((a, b));
+                    now.Add(key);
+                    if (!touching.Contains(key)) began.Add((a, b));
                 }
             }
-            var ended = new List<(Collider2D, Collider2D)>();
-            foreach (var kv in touching) if (!now.ContainsKey(kv.Key)) ended.Add(kv.Value);
             touching = now;
             foreach (var (a, b) in began) {
                 if (a.destroyed || b.destroyed) continue;
                 Send(a, b, "OnTriggerEnter2D");
                 Send(b, a, "OnTriggerEnter2D");
-            }
-            foreach (var (a, b) in ended) {
-                Send(a, b, "OnTriggerExit2D");
-                Send(b, a, "OnTriggerExit2D");
             }
         }
 
@@ -130,29 +112,18 @@ namespace UnityEngine {
             if (rb != null && rb.go != self.go) EngineHost.SendEvent(rb.go, message, other, true);
         }
 
-        static bool InMask(Collider2D c, int layerMask) { return (layerMask & (1 << c.go.layer)) != 0; }
-
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) { return RaycastAll(origin, direction, float.PositiveInfinity, DefaultRaycastLayers); }
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask) {
+        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) {
             var hits = new List<RaycastHit2D>();
             Vector2 d = direction.normalized;
-            foreach (var c in LiveColliders()) {
-                if (!InMask(c, layerMask) || (c.isTrigger && !queriesHitTriggers)) continue;
-                if (RayBox(origin, d, c.WorldBox(), out float t, out Vector2 normal) && t <= distance) {
-                    hits.Add(new RaycastHit2D {
-                        point = origin + d * t, normal = normal, distance = t, collider = c, centroid = origin + d * t,
-                        fraction = float.IsInfinity(distance) ? 0 : t / Math.Max(distance, 1e-6f)
-                    });
-                }
-            }
+            foreach (var c in LiveColliders())
+                if (RayBox(origin, d, c.WorldBox(), out float t)) hits.Add(new RaycastHit2D { point = origin + d * t, distance = t, collider = c });
             hits.Sort((x, y) => x.distance.CompareTo(y.distance));
             return hits.ToArray();
         }
 
         // Slab test against an axis-aligned box; a ray starting inside hits at distance 0.
-        static bool RayBox(Vector2 o, Vector2 d, Rect r, out float t, out Vector2 normal) {
+        static bool RayBox(Vector2 o, Vector2 d, Rect r, out float t) {
             float tmin = 0, tmax = float.PositiveInfinity;
-            normal = -d;
             t = 0;
             for (int axis = 0; axis < 2; axis++) {
                 float oo = axis == 0 ? o.x : o.y, dd = axis == 0 ? d.x : d.y;
@@ -162,15 +133,13 @@ namespace UnityEngine {
                     continue;
                 }
                 float t1 = (lo - oo) / dd, t2 = (hi - oo) / dd;
-                Vector2 n1 = axis == 0 ? new Vector2(-1, 0) : new Vector2(0, -1);
-                if (t1 > t2) { float tmp = t1; t1 = t2; t2 = tmp; n1 = -n1; }
-                if (t1 > tmin) { tmin = t1; normal = n1; }
+                if (t1 > t2) { float tmp = t1; t1 = t2; t2 = tmp; }
+                if (t1 > tmin) tmin = t1;
                 if (t2 < tmax) tmax = t2;
                 if (tmin > tmax) return false;
             }
             t = tmin;
             return true;
         }
-
     }
 }

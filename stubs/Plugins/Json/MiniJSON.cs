@@ -6,9 +6,5 @@ namespace MiniJSON {
         public static object Deserialize(string json) {
             return JsonStandIn.Decode(json, () => new Dictionary<string, object>(), () => new List<object>());
         }
-
-        public static string Serialize(object obj) {
-            return JsonStandIn.Encode(obj);
-        }
     }
 }

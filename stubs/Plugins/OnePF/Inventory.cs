@@ -1,15 +1,13 @@
-// Stand-in for the OpenIAB plugin's data types: Inventory (the purchases a test completed; every
-// sku has placeholder details), SkuDetails, Purchase and Options.
+// Stand-in for the OpenIAB plugin's data types: Inventory (the purchases a test completed; no sku
+// has details), SkuDetails, Purchase and Options.
 using System.Collections.Generic;
 
 namespace OnePF {
     public class Inventory {
-        public const string PlaceholderPrice = "$0.99";
-
         readonly Dictionary<string, Purchase> purchases = new Dictionary<string, Purchase>();
 
         public SkuDetails GetSkuDetails(string sku) {
-            return new SkuDetails(PlaceholderPrice);
+            return null;
         }
 
         public bool HasPurchase(string sku) {
@@ -23,18 +21,10 @@ namespace OnePF {
         internal void Add(Purchase purchase) {
             purchases[purchase.Sku] = purchase;
         }
-
-        internal void Remove(string sku) {
-            purchases.Remove(sku);
-        }
     }
 
     public class SkuDetails {
-        public string Price { get; private set; }
-
-        public SkuDetails(string price) {
-            Price = price;
-        }
+        public string Price { get; }
     }
 
     public class Purchase {

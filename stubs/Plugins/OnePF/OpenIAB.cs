@@ -4,15 +4,20 @@ namespace OnePF {
     public class OpenIAB {
         public const int UnpaidErrorCode = -1005;
 
-        // Kept for the process, like the store's record of what was bought.
-        static readonly Inventory inventory = new Inventory();
+        // Kept for the process, like the store's record of what was bought: made on first use, so a
+        // new start (which gives the game's statics, this one too, their first values) has none.
+        static Inventory inventory;
+
+        static Inventory Store {
+            get { return inventory ?? (inventory = new Inventory()); }
+        }
 
         public static void init(Options options) {
             OpenIABEventManager.FireBillingSupported();
         }
 
         public static void queryInventory() {
-            OpenIABEventManager.FireQueryInventorySucceeded(inventory);
+            OpenIABEventManager.FireQueryInventorySucceeded(Store);
         }
 
         public static void purchaseProduct(string sku, string payload = "") {
@@ -20,25 +25,16 @@ namespace OnePF {
         }
 
         public static void restoreTransactions() {
-            foreach (Purchase purchase in inventory.GetAllPurchases()) {
+            foreach (Purchase purchase in Store.GetAllPurchases()) {
                 OpenIABEventManager.FireTransactionRestored(purchase.Sku);
             }
             OpenIABEventManager.FireRestoreSucceeded();
         }
 
-        public static void consumeProduct(Purchase purchase) {
-            if (purchase != null && inventory.HasPurchase(purchase.Sku)) {
-                inventory.Remove(purchase.Sku);
-                OpenIABEventManager.FireConsumePurchaseSucceeded(purchase);
-            } else {
-                OpenIABEventManager.FireConsumePurchaseFailed("not owned");
-            }
-        }
-
         // For tests only: the store reports the sku as bought.
         public static void CompletePurchaseForTest(string sku) {
             Purchase purchase = new Purchase(sku, "");
-            inventory.Add(purchase);
+            Store.Add(purchase);
             OpenIABEventManager.FirePurchaseSucceeded(purchase);
         }
     }

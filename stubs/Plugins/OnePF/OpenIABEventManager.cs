@@ -3,17 +3,17 @@ using System;
 
 namespace OnePF {
     public static class OpenIABEventManager {
-#pragma warning disable 67 // the stand-in never fails these
+#pragma warning disable 67 // the stand-in never fires these (it never fails them, nor consumes)
         public static event Action<string> billingNotSupportedEvent;
         public static event Action<string> queryInventoryFailedEvent;
         public static event Action<string> restoreFailedEvent;
+        public static event Action<Purchase> consumePurchaseSucceededEvent;
+        public static event Action<string> consumePurchaseFailedEvent;
 #pragma warning restore 67
         public static event Action billingSupportedEvent;
         public static event Action<Inventory> queryInventorySucceededEvent;
         public static event Action<Purchase> purchaseSucceededEvent;
         public static event Action<int, string> purchaseFailedEvent;
-        public static event Action<Purchase> consumePurchaseSucceededEvent;
-        public static event Action<string> consumePurchaseFailedEvent;
         public static event Action<string> transactionRestoredEvent;
         public static event Action restoreSucceededEvent;
 
@@ -31,14 +31,6 @@ namespace OnePF {
 
         internal static void FirePurchaseFailed(int code, string error) {
             if (purchaseFailedEvent != null) purchaseFailedEvent(code, error);
-        }
-
-        internal static void FireConsumePurchaseSucceeded(Purchase purchase) {
-            if (consumePurchaseSucceededEvent != null) consumePurchaseSucceededEvent(purchase);
-        }
-
-        internal static void FireConsumePurchaseFailed(string error) {
-            if (consumePurchaseFailedEvent != null) consumePurchaseFailedEvent(error);
         }
 
         internal static void FireTransactionRestored(string sku) {

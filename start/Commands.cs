@@ -25,7 +25,7 @@ public static class Commands {
             case "key": return Key(rest);
             case "press": return Press(rest);
             case "show": return Show();
-            case "quit": return string.Empty;
+            case "quit": EngineHost.Quit(); return string.Empty;
             default: return "error: unknown command: " + words[0] + " (run SECONDS, tap, key NAME, press COMPONENT METHOD [ARG], show, quit)";
         }
     }
@@ -49,8 +49,9 @@ public static class Commands {
         return string.Empty;
     }
 
-    // press COMPONENT METHOD [ARG]: the click of a button wired to COMPONENT.METHOD(ARG), on the
-    // first active component of that type (COMPONENT@OBJECT: the first on an object of that name).
+    // press COMPONENT METHOD [ARG]: the click of a button wired to COMPONENT.METHOD(ARG) (one of
+    // Scene.Buttons), on the first active component of that type (COMPONENT@OBJECT: the first on
+    // an object of that name).
     static string Press(string args) {
         string[] words = args.Split(new[] { ' ', '\t' }, 3, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length < 2) {
@@ -58,6 +59,10 @@ public static class Commands {
         }
         string arg = words.Length > 2 ? words[2].Trim() : null;
         string[] names = words[0].Split(new[] { '@' }, 2);
+        string click = names[0] + "." + words[1];
+        if (!Scene.Buttons.Contains(click + (arg == null ? string.Empty : " " + arg)) && !(arg != null && Scene.Buttons.Contains(click + " *"))) {
+            return "error: press: no button of the scene is wired to " + click + (arg == null ? string.Empty : " " + arg);
+        }
         Type type = FindType(names[0]);
         if (type == null) {
             return "error: press: no component type " + names[0];
@@ -105,12 +110,12 @@ public static class Commands {
         }
     }
 
-    // Picks the method named name that takes no parameter (no ARG; an optional one keeps its
+    // Picks the public method named name that takes no parameter (no ARG; an optional one keeps its
     // default) or one that ARG converts to (string, bool, number: what a button's click can pass).
     static string Bind(Type type, string name, string arg, out MethodInfo method, out object[] values) {
         method = null;
         values = null;
-        MethodInfo[] candidates = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+        MethodInfo[] candidates = type.GetMethods(BindingFlags.Instance | BindingFlags.Public)
             .Where(m => m.Name == name && m.GetParameters().Length <= 1).ToArray();
         if (candidates.Length == 0) {
             return "no method " + type.Name + "." + name;

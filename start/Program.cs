@@ -1,5 +1,6 @@
 // The host's part: the program that stands where Unity's player would: it loads the scene
-// (Scene) and runs the frame loop from the typed commands (Commands), one a line, until `quit`.
+// (Scene) and runs the frame loop from the typed commands (Commands), one a line, until `quit`, then
+// leaves the game as a player does.
 using System;
 using System.Globalization;
 
@@ -30,6 +31,8 @@ public static class Program {
             }
             Console.Out.Flush();
         }
+        // `quit` or the end of the input: the player leaves the game.
+        Commands.Execute("quit");
         return 0;
     }
 }

@@ -23,6 +23,44 @@ public static class Scene {
     // Names of the shop's skins, by ShopManager's index.
     static readonly string[] SkinNames = { "Default", "Ammon", "Furer", "Groovy", "Speedy", "Sigmund", "Space", "Funny" };
 
+    // The scene's buttons: what each one's click is wired to, COMPONENT.METHOD and the argument it
+    // passes, if any (its onClick in the scene file); `press` calls nothing else. "*" is the text
+    // typed into the name field.
+    public static readonly string[] Buttons = {
+        // main menu, missions, settings
+        "MainMenuController.Play", "MainMenuController.ShowMissionWindow", "MainMenuController.HideMissionWindow",
+        "UIManager.TapMissions", "UIManager.HideMissions", "UIManager.HideMissionsOnStart", "UIManager.SkipTask 1", "UIManager.SkipTask 2",
+        "UIManager.SkipTask 3", "UIManager.SkipTaskWindowBuy", "UIManager.CloseSkipTask", "UIManager.CloseEnoutMoneyWindow",
+        "UIManager.OpenShopFromEnoughMoney", "UIManager.SoundButtonTap", "UIManager.SfxButtonTap", "GuiController.showSettings",
+        "Settings.onLeft", "Settings.onRight", "SettingsElement.onPlus", "SettingsElement.onMinus", "SaveManager.DeleteSaves", "MoreGames.Clicked",
+        // the day's gift
+        "DailyRewards.OpenGift", "DailyRewards.Claim", "DailyRewards.Share", "DailyRewards.CloseCongWindow",
+        // a run: tutorial, boosts, pause, save-me, run end
+        "UIManager.TapSkipTutorial", "UIManager.CloseBoostsWindow", "BoostsController.BuyItem red_boots", "BoostsController.BuyItem blue_boots",
+        "BoostsController.BuyItem shield", "BoostsController.UseItem red_boots", "BoostsController.UseItem blue_boots", "BoostsController.UseItem shield",
+        "BoostsController.FreeBoost", "UIManager.OnPause", "UIManager.UnPause", "Game.RestartAll pauseMenu", "Game.RestartAll runEndMenu",
+        "UIManager.LoadMainMenu", "SaveMeWindowController.onBtnPay 0", "SaveMeWindowController.onBtnPay 3", "SaveMeWindowController.onBtnPay 4",
+        "SaveMeWindowController.onBtnPay 7", "SaveMeWindowController.SkipSavaMe", "AdsManager.ShowAdFromRestart", "UIManager.HideNetworckWindow",
+        "UIManager.AfterLevelUP", "UIManager.HideRateUsWindow", "UIManager.GoToStoreFromRateUs", "UIManager.CloseTrialCharacterWindow",
+        "UIManager.UnlockTrialCharacter", "UIManager.NextBuyFullVersionScreen", "UIManager.CloseBuyFulleVersion",
+        "UIManager.HideCherryAndLighterCongratulationWindow", "UIManager.GoToStoreFromCherryAndLighterWindow", "ShareItButton.ShareScreen I found a cherry",
+        "ShareItManager.ShareImage", "UIManager.HideAfterAdWindow", "UIManager.HideAfterAdWindowOther", "UIManager.CloseInviteFriendsWindow",
+        "UIManager.InviteFriendsWindowLogin",
+        // shop
+        "UIManager.ShowShopWindow mainMenu", "UIManager.ShowShopWindow pauseMenu", "UIManager.ShowShopWindow runEndMenu", "UIManager.ShowShopWindowFromSaveMe",
+        "UIManager.HideShopWindow", "AdsManager.ShowAdFromShop", "AdsManager.ShowAdFromMainMenu",
+        "ShopManager.SetActiveSkins", "ShopManager.SetActiveUpgrades", "ShopManager.NextSkin", "ShopManager.PreviousSkin", "ShopManager.BuySkin 1",
+        "ShopManager.BuySkin 2", "ShopManager.BuySkin 3", "ShopManager.BuySkin 4", "ShopManager.BuySkin 5", "ShopManager.BuySkin 601",
+        "ShopManager.BuySkin 602", "ShopManager.BuySkin 7", "ShopManager.BuySkin 8", "ShopManager.ChooseSkin 0", "ShopManager.ChooseSkin 1",
+        "ShopManager.ChooseSkin 2", "ShopManager.ChooseSkin 3", "ShopManager.ChooseSkin 4", "ShopManager.ChooseSkin 5", "ShopManager.ChooseSkin 6",
+        "ShopManager.ChooseSkin 7", "ShopManager.BuyUpgrade red_boots", "ShopManager.BuyUpgrade blue_boots", "ShopManager.BuyUpgrade coins",
+        "ShopManager.BuyUpgrade shield", "ShopManager.BuyProduct 140", "ShopManager.BuyProduct 800", "ShopManager.BuyProduct 1700",
+        "ShopManager.BuyProduct 4500", "ShopManager.BuyStarterPackForCoins", "ShopManager.BuyFullVersion",
+        // ranking
+        "UIManager.TapOnScoreList", "UIManager.HideScoreList", "RankingWindowNew.OnLocalTabClick", "RankingWindowNew.OnGlobalTabClick", "RankingWindowNew.OnFriendsTabClick",
+        "RankingWindowNew.NextPage", "RankingWindowNew.PreviousPage", "RankingWindowNew.GoToTop", "RankingWindowNew.GoToMe", "RankingWindowNew.Login",
+        "RankingWindowNew.Logout", "ActivateInput.OnBtnClick", "InputField.set_text *" };
+
     // Parts shared between the sections of Build (reset by each Build).
     static GameObject game, uiRoot, hud, menu, world, boostsWindow, rewardCoin;
     static Dictionary<string, GameObject> prefabs;

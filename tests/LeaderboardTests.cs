@@ -70,6 +70,12 @@ public class LeaderboardTests {
         string friends = Play.Do("press RankingWindowNew OnFriendsTabClick", "run 1", "show");
         Assert.Contains("NotLoggedIn: LOG IN WITH FACEBOOK TO SEE YOUR FRIENDS", friends);
         Assert.DoesNotContain("Me: YOU", friends);
+
+        // The new name outlives a return to the menu and a new start: the server and the own row hold it.
+        Play.Do("press UIManager LoadMainMenu", "run 3", "quit");
+        Launch(true);
+        Assert.Matches(@"Name: Zed Runner\s+Meters: \d+\s+Country: cz\s+Me: YOU", Play.Do("run 5", "press UIManager TapOnScoreList", "run 1", "show"));
+        Assert.Contains("\"name\":\"Zed Runner\"", Record(id));
     }
 
     [Fact]

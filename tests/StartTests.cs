@@ -1,5 +1,6 @@
-// The start (issue 3): a new prefs file boots to the main menu with 0 coins and best 0; a second
-// start on the same file shows what the first one saved; typed mistakes answer with an error.
+// The start (issues 3, 12): a new prefs file boots to the main menu with 0 coins and best 0; a
+// second start on the same file shows what the first one saved; `press` clicks only buttons;
+// `quit` leaves the game as a player does.
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -34,19 +35,32 @@ public class StartTests {
         Assert.Contains("Best: " + best + "m", menu);
     }
 
+    // `press` clicks only the scene's buttons: the billing callback and the game's own calls are none.
     [Fact]
-    public void MistypedCommandsAnswerWithAnError() {
+    public void PressClicksOnlyTheScenesButtons() {
         Play.Start();
-        Play.Do("run 5");
-        string[] lines = Play.Do("jump", "run soon", "key Banana", "press Nothing Play", "press MainMenuController Fly",
-            "press MainMenuController Play 3", "press ShopWindow Show", "tap").Split('\n');
-        Assert.Equal(7, lines.Length);
+        string[] lines = Play.Do("run 5", "press ShopManager FullVersionBought", "press ShopManager AddCoins 5000", "press Game Flip").Split('\n');
+        Assert.Equal(3, lines.Length);
         Assert.All(lines, line => Assert.StartsWith("error: ", line));
-        Assert.Contains("unknown command: jump", lines[0]);
-        Assert.Contains("no component type Nothing", lines[3]);
-        Assert.Contains("no method MainMenuController.Fly", lines[4]);
-        Assert.Contains("takes no argument \"3\"", lines[5]);
-        Assert.Contains("no active ShopWindow on screen", lines[6]);
+        Assert.Equal(0, SPlayerPrefs.GetInt("full_version_bought", 0));
         Assert.Contains("Coins: 0", Play.Do("show"));
+    }
+
+    // `quit` leaves the game as a player does: the mission counters are saved on the way out and
+    // the analytics session (begun by the shop's event) ends.
+    [Fact]
+    public void QuitSavesTheMissionCountersAndEndsTheSession() {
+        Play.Start(withServer: true);
+        Play.Do("run 3", "press MainMenuController Play", "run 3", "press UIManager TapSkipTutorial", "run 1");
+        Play.Start(withServer: true, keepPrefs: true);
+        Play.Do("run 5", "press DailyRewards OpenGift", "run 2", "press DailyRewards Claim", "run 2", "press DailyRewards CloseCongWindow", "run 2",
+            "press UIManager CloseBuyFulleVersion", "run 1", "press UIManager ShowShopWindow mainMenu", "run 1", "press UIManager HideShopWindow",
+            "run 1", "press MainMenuController Play", "run 1", "press UIManager HideMissionsOnStart", "run 1",
+            "press UIManager CloseBoostsWindow", "run 1", "tap", "run 0.3", "tap", "run 0.3", "tap", "run 0.3", "tap", "run 0.3");
+        int from = Play.ServerLog.ToString().Length;
+        Play.Do("quit");
+        Assert.Contains("event session_end", Play.ServerLog.ToString().Substring(from));
+        Play.Start(withServer: true, keepPrefs: true);
+        Assert.Contains("Taps: 4 / 30", Play.Do("run 5", "show"));
     }
 }

@@ -12,13 +12,22 @@ public class AnalyticsManager : MonoBehaviour {
     public static AnalyticsManager Instance {
         get {
             if (instance == null) {
-                GameObject go = new GameObject("AnalyticsManager");
-                DontDestroyOnLoad(go);
-                instance = go.AddComponent<AnalyticsManager>();
-                instance.InitAgents();
+                new GameObject("AnalyticsManager").AddComponent<AnalyticsManager>();
             }
             return instance;
         }
+    }
+
+    // The scene's object starts the agents (and their session) with the game; a second one, from a
+    // scene reload, goes.
+    void Awake() {
+        if (instance != null) {
+            Destroy(gameObject);
+            return;
+        }
+        instance = this;
+        DontDestroyOnLoad(gameObject);
+        InitAgents();
     }
 
     void InitAgents() {

@@ -89,6 +89,7 @@ public static class Scene {
             typeof(ObstaclesController), typeof(Achivments), typeof(AnimationController), typeof(PlayDirector),
             typeof(cutSceneController), typeof(FontsCacheBuilder), typeof(LocalNotificationsController));
         Obj("UIManager", null, typeof(UIManager), typeof(GuiController));
+        Obj("AnalyticsManager", null, typeof(AnalyticsManager));
         // Before the UI: its Start hides the UI (so the UI's own Starts wait for the reveal).
         GameObject splash = Obj("Splash", null, typeof(SplashScreenInGame));
         World();

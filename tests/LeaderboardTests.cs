@@ -42,7 +42,7 @@ public class LeaderboardTests {
         int mark = Launch(false);
         Play.Do("run 5");
         string id = SaveManager.Instance.ObjectId;
-        Assert.Contains("GET /json\nPOST /users.json", LogSince(mark).Replace("\r", ""));
+        Assert.Matches("GET /json\n[\\s\\S]*POST /users.json", LogSince(mark).Replace("\r", ""));
         Assert.False(string.IsNullOrEmpty(id));
         Assert.Contains("\"country\":\"cz\"", Record(id));
 

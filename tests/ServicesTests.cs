@@ -23,6 +23,7 @@ public class ServicesTests {
     public void AnalyticsEventsReachTheServerAfterTheCustomerUpdateAndSessionStart() {
         Play.Start(withServer: true);
         int from = Play.ServerLog.ToString().Length;
+        Play.Start(withServer: true);
         Do("run 5|press UIManager ShowShopWindow mainMenu|run 1|press UIManager HideShopWindow|run 1|" + Tutorial);
         Assert.Equal(new[] {
             "customer {\"platform\":\"Android\",\"version\":\"1.0\"}",

@@ -47,15 +47,14 @@ public class StartTests {
     }
 
     // `quit` leaves the game as a player does: the mission counters are saved on the way out and
-    // the analytics session (begun by the shop's event) ends.
+    // the analytics session ends.
     [Fact]
     public void QuitSavesTheMissionCountersAndEndsTheSession() {
         Play.Start(withServer: true);
         Play.Do("run 3", "press MainMenuController Play", "run 3", "press UIManager TapSkipTutorial", "run 1");
         Play.Start(withServer: true, keepPrefs: true);
         Play.Do("run 5", "press DailyRewards OpenGift", "run 2", "press DailyRewards Claim", "run 2", "press DailyRewards CloseCongWindow", "run 2",
-            "press UIManager CloseBuyFulleVersion", "run 1", "press UIManager ShowShopWindow mainMenu", "run 1", "press UIManager HideShopWindow",
-            "run 1", "press MainMenuController Play", "run 1", "press UIManager HideMissionsOnStart", "run 1",
+            "press UIManager CloseBuyFulleVersion", "run 1", "press MainMenuController Play", "run 1", "press UIManager HideMissionsOnStart", "run 1",
             "press UIManager CloseBoostsWindow", "run 1", "tap", "run 0.3", "tap", "run 0.3", "tap", "run 0.3", "tap", "run 0.3");
         int from = Play.ServerLog.ToString().Length;
         Play.Do("quit");

@@ -59,9 +59,9 @@ public static class Commands {
         }
         string arg = words.Length > 2 ? words[2].Trim() : null;
         string[] names = words[0].Split(new[] { '@' }, 2);
-        string click = names[0] + "." + words[1];
-        if (!Scene.Buttons.Contains(click + (arg == null ? string.Empty : " " + arg)) && !(arg != null && Scene.Buttons.Contains(click + " *"))) {
-            return "error: press: no button of the scene is wired to " + click + (arg == null ? string.Empty : " " + arg);
+        string click = names[0] + "." + words[1], wired = arg == null ? click : click + " " + arg;
+        if (!Scene.Buttons.Contains(wired) && !(arg != null && Scene.Buttons.Contains(click + " *"))) {
+            return "error: press: no button of the scene is wired to " + wired;
         }
         Type type = FindType(names[0]);
         if (type == null) {

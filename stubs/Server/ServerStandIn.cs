@@ -145,7 +145,7 @@ public static class ServerStandIn {
                 users[key] = record;
             }
             foreach (KeyValuePair<string, JsonNode> change in changes) {
-                record[change.Key] = change.Value == null ? null : change.Value.DeepClone();
+                record[change.Key] = change.Value?.DeepClone();
             }
             return Write(record);
         }

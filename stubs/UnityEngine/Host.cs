@@ -128,17 +128,19 @@ namespace UnityEngine {
         public static void MouseDown(int button) { pendingMouse.Add(button); }
 
         /// <summary>OnApplicationPause(paused) on the scripts of active objects.</summary>
-        public static void Pause(bool paused) {
-            foreach (var c in components.ToArray())
-                if (c is MonoBehaviour && c.awoken && !c.destroyed && IsLive(c.go)) Call(c, "OnApplicationPause", paused, true);
-        }
+        public static void Pause(bool paused) { CallScripts("OnApplicationPause", paused, true); }
 
         /// <summary>The player leaves the game: Pause(true), OnApplicationQuit, then every object destroyed (OnDisable, OnDestroy).</summary>
         public static void Quit() {
             Pause(true);
-            foreach (var c in components.ToArray())
-                if (c is MonoBehaviour && c.awoken && !c.destroyed && IsLive(c.go)) Call(c, "OnApplicationQuit");
+            CallScripts("OnApplicationQuit");
             foreach (var g in Roots) DestroyNow(g);
+        }
+
+        // Calls the method on the awoken scripts of active objects.
+        static void CallScripts(string method, object arg = null, bool withArg = false) {
+            foreach (var c in components.ToArray())
+                if (c is MonoBehaviour && c.awoken && !c.destroyed && IsLive(c.go)) Call(c, method, arg, withArg);
         }
 
         /// <summary>Root objects of the scene (DontDestroyOnLoad ones too), creation order; no prefabs, no destroyed.</summary>

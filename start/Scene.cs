@@ -33,6 +33,10 @@ public static class Scene {
         "UIManager.SkipTask 3", "UIManager.SkipTaskWindowBuy", "UIManager.CloseSkipTask", "UIManager.CloseEnoutMoneyWindow",
         "UIManager.OpenShopFromEnoughMoney", "UIManager.SoundButtonTap", "UIManager.SfxButtonTap", "GuiController.showSettings",
         "Settings.onLeft", "Settings.onRight", "SettingsElement.onPlus", "SettingsElement.onMinus", "SaveManager.DeleteSaves", "MoreGames.Clicked",
+        "Settings.onApply", "UIManager.MainMenuScroll", "CamerasAnimator.AnimatePlayButton", "GuiController.showMissionWindow", "UIManager.HideMission",
+        "UIManager.OpenSite http://127.0.0.1/facebook", "UIManager.OpenSite http://127.0.0.1/google", "UIManager.OpenSite http://127.0.0.1/twitter",
+        "UIManager.OpenSite http://127.0.0.1/quatedor", "UIManager.TapSkinInfo 0", "UIManager.TapSkinInfo 1", "UIManager.TapSkinInfo 2", "UIManager.TapSkinInfo 3",
+        "UIManager.TapSkinInfo 4", "UIManager.TapSkinInfo 5", "UIManager.TapSkinInfo 6", "UIManager.TapSkinInfo 7",
         // the day's gift
         "DailyRewards.OpenGift", "DailyRewards.Claim", "DailyRewards.Share", "DailyRewards.CloseCongWindow",
         // a run: tutorial, boosts, pause, save-me, run end
@@ -40,7 +44,8 @@ public static class Scene {
         "BoostsController.BuyItem shield", "BoostsController.UseItem red_boots", "BoostsController.UseItem blue_boots", "BoostsController.UseItem shield",
         "BoostsController.FreeBoost", "UIManager.OnPause", "UIManager.UnPause", "Game.RestartAll pauseMenu", "Game.RestartAll runEndMenu",
         "UIManager.LoadMainMenu", "SaveMeWindowController.onBtnPay 0", "SaveMeWindowController.onBtnPay 3", "SaveMeWindowController.onBtnPay 4",
-        "SaveMeWindowController.onBtnPay 7", "SaveMeWindowController.SkipSavaMe", "AdsManager.ShowAdFromRestart", "UIManager.HideNetworckWindow",
+        "SaveMeWindowController.onBtnPay 7", "SaveMeWindowController.SkipSavaMe", "SaveMeWindowController.CloseButton", "AdsManager.ShowAdFromRestart", "AdsManager.ShowAdFromRestart2",
+        "UIManager.HideNetworckWindow", "GuiController.showReviveWindow", "GuiController.showRankingWindow", "UIManager.ShowInviteFriendsWindow",
         "UIManager.AfterLevelUP", "UIManager.HideRateUsWindow", "UIManager.GoToStoreFromRateUs", "UIManager.CloseTrialCharacterWindow",
         "UIManager.UnlockTrialCharacter", "UIManager.NextBuyFullVersionScreen", "UIManager.CloseBuyFulleVersion",
         "UIManager.HideCherryAndLighterCongratulationWindow", "UIManager.GoToStoreFromCherryAndLighterWindow", "ShareItButton.ShareScreen I found a cherry",
@@ -55,11 +60,15 @@ public static class Scene {
         "ShopManager.ChooseSkin 2", "ShopManager.ChooseSkin 3", "ShopManager.ChooseSkin 4", "ShopManager.ChooseSkin 5", "ShopManager.ChooseSkin 6",
         "ShopManager.ChooseSkin 7", "ShopManager.BuyUpgrade red_boots", "ShopManager.BuyUpgrade blue_boots", "ShopManager.BuyUpgrade coins",
         "ShopManager.BuyUpgrade shield", "ShopManager.BuyProduct 140", "ShopManager.BuyProduct 800", "ShopManager.BuyProduct 1700",
-        "ShopManager.BuyProduct 4500", "ShopManager.BuyStarterPackForCoins", "ShopManager.BuyFullVersion",
+        "ShopManager.BuyProduct 4500", "ShopManager.BuyStarterPackForCoins", "ShopManager.BuyFullVersion", "ShopManager.BuyCoinPackClicked 140",
+        "ShopManager.BuyCoinPackClicked 800", "ShopManager.BuyCoinPackClicked 1700", "ShopManager.BuyCoinPackClicked 4500", "ShopManager.BuyUpgradeClicked red_boots",
+        "ShopManager.BuyUpgradeClicked blue_boots", "ShopManager.BuyUpgradeClicked coins", "ShopManager.BuyUpgradeClicked shield",
         // ranking
         "UIManager.TapOnScoreList", "UIManager.HideScoreList", "RankingWindowNew.OnLocalTabClick", "RankingWindowNew.OnGlobalTabClick", "RankingWindowNew.OnFriendsTabClick",
         "RankingWindowNew.NextPage", "RankingWindowNew.PreviousPage", "RankingWindowNew.GoToTop", "RankingWindowNew.GoToMe", "RankingWindowNew.Login",
-        "RankingWindowNew.Logout", "ActivateInput.OnBtnClick", "InputField.set_text *" };
+        "RankingWindowNew.Logout", "ActivateInput.OnBtnClick", "InputField.set_text *",
+        // the buttons' click sounds
+        "SoundManager.PlayClick", "SoundManager.PlayOkButton", "SoundManager.PlayMarketTabClick", "SoundManager.PlaySaveMeClick", "SoundManager.PlayWindowCrossClick" };
 
     // Parts shared between the sections of Build (reset by each Build).
     static GameObject game, uiRoot, hud, menu, world, boostsWindow, rewardCoin;

@@ -123,6 +123,7 @@ public class MenuTests {
         Assert.Contains("max: 299", speed);
         Assert.Equal(101f, Logic.main.startSpeed);
         Assert.Contains("Battery / delta: 2.2", Play.Do("press Settings onRight", "press SettingsElement@delta onPlus", "show"));
+        Assert.DoesNotContain("Settings", Play.Do("press Settings onApply", "show"));
     }
 
     // The profile with every skin unlocked (no trial character is offered).

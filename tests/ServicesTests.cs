@@ -24,11 +24,12 @@ public class ServicesTests {
         Play.Start(withServer: true);
         int from = Play.ServerLog.ToString().Length;
         Play.Start(withServer: true);
-        Do("run 5|press UIManager ShowShopWindow mainMenu|run 1|press UIManager HideShopWindow|run 1|" + Tutorial);
+        Do("run 5|press UIManager ShowShopWindow mainMenu|run 1|press ShopManager BuyCoinPackClicked 4500|press UIManager HideShopWindow|run 1|" + Tutorial);
         Assert.Equal(new[] {
             "customer {\"platform\":\"Android\",\"version\":\"1.0\"}",
             "event session_start {}",
             "event shop_clicked {\"place\":\"MainMenu\"}",
+            "event shop_item_clicked {\"type\":\"CoinPack\",\"name\":\"4500\"}",
             "event tutorial_completed {}"
         }, Received(from));
     }

@@ -38,6 +38,8 @@ namespace UnityEngine {
         internal static float timeScale = 1f, frameDelta, unscaledFrameDelta;
         internal const float fixedDeltaTime = 0.02f;
         internal static bool inFixed;
+        // Set by Application.OpenURL: the next frame begins with the game paused and resumed.
+        internal static bool urlOpened;
         internal static int frameCount;
         static HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>(), downKeys = new HashSet<KeyCode>();
         static HashSet<int> pendingMouse = new HashSet<int>(), downMouse = new HashSet<int>();
@@ -60,7 +62,7 @@ namespace UnityEngine {
             foreach (var c in components) c.destroyed = true;
             objects.Clear(); components.Clear(); startQueue.Clear(); coroutines.Clear(); invokes.Clear();
             destroyQueue.Clear();
-            holding = sceneLoadPending = needCompact = false;
+            holding = sceneLoadPending = needCompact = urlOpened = false;
             time = unscaledTime = fixedAccum = 0;
             timeScale = 1f; frameDelta = unscaledFrameDelta = 0; frameCount = 0; inFixed = false;
             pendingKeys.Clear(); downKeys.Clear(); pendingMouse.Clear(); downMouse.Clear();
@@ -82,6 +84,11 @@ namespace UnityEngine {
 
         /// <summary>One frame of 1/60 s unscaled time.</summary>
         public static void Frame() {
+            if (urlOpened) {
+                urlOpened = false;
+                Pause(true);
+                Pause(false);
+            }
             frameCount++;
             unscaledFrameDelta = 1f / 60f;
             unscaledTime += 1.0 / 60.0;
@@ -484,6 +491,8 @@ namespace UnityEngine {
                 comp.destroyed = true;
                 if (comp.go != null) comp.go.comps.Remove(comp);
                 needCompact = true;
+            } else {
+                obj.destroyed = true;
             }
         }
 

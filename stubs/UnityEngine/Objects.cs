@@ -81,15 +81,16 @@ namespace UnityEngine {
         public static void print(object message) { Debug.Log(message); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine, null); }
-        public Coroutine StartCoroutine(string methodName) {
-            MethodInfo m = EngineHost.FindMethod(GetType(), methodName, 0);
+        public Coroutine StartCoroutine(string methodName, object value = null) {
+            MethodInfo m = EngineHost.FindMethod(GetType(), methodName, value == null ? 0 : 1);
             if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType)) {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
-            return EngineHost.StartCoroutine(this, (IEnumerator)m.Invoke(this, null), methodName);
+            return EngineHost.StartCoroutine(this, (IEnumerator)m.Invoke(this, value == null ? null : new[] { value }), methodName);
         }
         public void StopCoroutine(string methodName) { EngineHost.StopCoroutines(this, c => c.methodName == methodName); }
+        public void StopCoroutine(Coroutine routine) { EngineHost.StopCoroutines(this, c => c == routine); }
         public void StopAllCoroutines() { EngineHost.StopCoroutines(this, c => true); }
 
         public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time); }

@@ -41,8 +41,8 @@ namespace UnityEngine {
         }
         public static string bundleIdentifier { get { return "com.company.runner"; } }
         public static int loadedLevel { get { return 0; } }
-        /// <summary>Prints one line "open: " + the URL to standard output; nothing else.</summary>
-        public static void OpenURL(string url) { Console.Out.WriteLine("open: " + url); }
+        /// <summary>Prints one line "open: " + the URL to standard output; as on a device, the game is in the background while the page is open (the player is back on the next frame).</summary>
+        public static void OpenURL(string url) { Console.Out.WriteLine("open: " + url); EngineHost.urlOpened = true; }
     }
 
     /// <summary>Prefs kept in memory and written to EngineHost.PrefsPath on every change: one "type key value" line each (tab separated, escaped).</summary>

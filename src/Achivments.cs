@@ -194,7 +194,8 @@ public class Achivments: MonoBehaviour {
 	/// </summary>
 	void Init()
 	{
-		tasksCompleted = new bool[3];
+		// A slot for each of the five task kinds; ChekTask reads the three shown.
+		tasksCompleted = new bool[5];
 		metersBuf = 0;
 		main = this;
 		dataReader = new DataReader ();

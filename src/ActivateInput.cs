@@ -18,6 +18,7 @@ public class ActivateInput : MonoBehaviour
         {
             oldName = text.text;
             input.text = oldName;
+            input.gameObject.SetActive(true);
             input.ActivateInputField();
         }
         else

@@ -155,7 +155,7 @@ public class GuiController : MonoBehaviour {
     public void showReviveWindow()
     {
         SaveMeWindow.SetActive(false);
-        ReviveWindow.SetActive(false);
+        ReviveWindow.SetActive(true);
         MissionWindow.SetActive(false);
          this.RankingWindow.SetActive(false);
     }

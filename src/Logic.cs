@@ -164,9 +164,10 @@ public class Logic : MonoBehaviour {
             WWW w = new WWW(countryLookupUrl);
             Debug.Log("Wait www");
             yield return w;
-            // Assumes the response parses to a dictionary with a countryCode key; an empty or
-            // non-JSON reply throws here and ends the coroutine before any sign-up.
-            var _country = (Json.Deserialize(w.text) as System.Collections.IDictionary)["countryCode"].ToString().ToLower();
+            // An empty or non-JSON reply, or one without a countryCode, leaves the country unknown;
+            // the sign-up or login goes on without it.
+            var _reply = Json.Deserialize(w.text) as System.Collections.IDictionary;
+            var _country = _reply != null && _reply["countryCode"] != null ? _reply["countryCode"].ToString().ToLower() : null;
             if (!string.IsNullOrEmpty(_country))
             {
                 Debug.Log("U r from " + _country);

@@ -28,7 +28,7 @@ public class PlayAudioClip : MonoBehaviour {
 		source.playOnAwake = playOnAwakeSource;
 		source.volume = volume;
 
-		if(playOnStart)
+		if(playOnStart && (!sfx || UIManager.instant.sfxEnabled))
 		{
 			Play();
 		}

@@ -345,6 +345,7 @@ public class RankingWindowNew : MonoBehaviour
 		// This method starts getting data
         if (tabState == TabState.GLOBAL)
 		{
+            isLoad = true;
             _leaderBoardManager.LoadGlobalTop(delegate() {
                 _count = _leaderBoardManager.globalTopUsersNumber;
                 _leaderBoardManager.GetGlobalUsers(_leaderBoardManager.myPoseInGlobalCache, 0, me, delegate(List<UserRank> ranks, int page) {
@@ -358,6 +359,7 @@ public class RankingWindowNew : MonoBehaviour
 		}
         else if (tabState == TabState.LOCAL)
 		{
+            isLoad = true;
             _leaderBoardManager.LoadLocalTop(delegate() {
                 _count = _leaderBoardManager.localTopNumber;
                 _leaderBoardManager.GetLocalUsers(_leaderBoardManager.myPoseInLocalCache, 0, me, delegate(List<UserRank> ranks, int page) {

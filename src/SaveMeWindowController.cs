@@ -80,6 +80,7 @@ public class SaveMeWindowController : MonoBehaviour
             timerFreezed = true;
             installGameClicked = true;
             int idx = Random.Range(0, urls.Length-1);
+            Application.OpenURL(urls[idx]);
             break;
 		case 6:
 			break;
@@ -445,5 +446,10 @@ public class SaveMeWindowController : MonoBehaviour
     }
 	
 	void OnApplicationPause(bool pauseStatus) {
+		// Back from the install page: the frozen countdown goes on.
+		if (!pauseStatus && installGameClicked) {
+			installGameClicked = false;
+			timerFreezed = false;
+		}
 	}
 }

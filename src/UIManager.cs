@@ -486,7 +486,7 @@ public class UIManager : MonoBehaviour
 		shopWindowScript.Deactive(false, -555f);
 		// The return target is chosen in priority order: start missions first, then save-me, then
 		// the lose window, then the pause window. In the main menu, nothing reopens. The saveMe
-		// flag is never reset here, so once set it keeps routing the shop back to save-me.
+		// flag is cleared once it has routed the shop back to save-me.
 		if (openedMissionOnStart)
         {
 			window = missionWindowOnStart;
@@ -494,6 +494,7 @@ public class UIManager : MonoBehaviour
 		}
 		else if (saveMe)
         {
+			saveMe = false;
 			window = saveMeWindow;
 			Invoke("IvokeWindow", 0.5f);
 		}

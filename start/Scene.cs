@@ -453,7 +453,7 @@ public static class Scene {
         GameObject noFriends = Off(Label(w, "NotLoggedIn", "LOG IN WITH FACEBOOK TO SEE YOUR FRIENDS"));
         GameObject rename = Obj("Rename", w, typeof(ActivateInput));
         GameObject self = row(w, "MyRow");
-        Set(rename.GetComponent<ActivateInput>(), "input", Obj("NameInput", rename, typeof(InputField)), "text", self.transform.Find("Name"));
+        Set(rename.GetComponent<ActivateInput>(), "input", Off(Obj("NameInput", rename, typeof(InputField))), "text", self.transform.Find("Name"));
         Set(w.GetComponent<RankingWindowNew>(), "_items", Enumerable.Range(1, 4).Select(i => row(items, "Row" + i)).ToArray(), "selfUserItem", self,
             "globalsActiveText", Off(Mesh(w, "GlobalTab", "GLOBAL")), "friendsActiveText", Off(Mesh(w, "FriendsTab", "FRIENDS")), "localsActiveText", Off(Mesh(w, "LocalTab", "LOCAL")),
             "arrowLeft", Off(Mesh(w, "ArrowLeft", "<")), "arrowRight", Off(Mesh(w, "ArrowRight", ">")), "itemsHolder", items, "whenNotLoggedFriends", new[] { noFriends },

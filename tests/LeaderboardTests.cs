@@ -62,10 +62,16 @@ public class LeaderboardTests {
         Assert.Contains("Meters: " + best, local);
         Assert.Contains("Me: YOU", local);
 
-        string global = Play.Do("press InputField set_text Zed Runner", "press ActivateInput OnBtnClick", "press RankingWindowNew OnGlobalTabClick", "run 1", "show");
+        // The edit button opens the name field; typed in, a second click saves the name.
+        string global = Play.Do("press ActivateInput OnBtnClick", "press InputField set_text Zed Runner", "press ActivateInput OnBtnClick",
+            "press RankingWindowNew OnGlobalTabClick", "run 1", "show");
         Assert.Contains("GlobalTab: GLOBAL", global);
         Assert.Contains("Name: Zed Runner", global);
         Assert.Equal("Zed Runner", SPlayerPrefs.GetString("name"));
+        // A tab clicked while another tab loads is ignored.
+        RankingWindowNew.Instance.OnLocalTabClick();
+        RankingWindowNew.Instance.OnGlobalTabClick();
+        Assert.Contains("LocalTab: LOCAL", Play.Do("run 1", "show"));
 
         string friends = Play.Do("press RankingWindowNew OnFriendsTabClick", "run 1", "show");
         Assert.Contains("NotLoggedIn: LOG IN WITH FACEBOOK TO SEE YOUR FRIENDS", friends);
@@ -99,7 +105,7 @@ public class LeaderboardTests {
     }
 
     [Fact]
-    public void RejectedLoginSignsUpAnew() {
+    public void RejectedLoginOrUnansweredCountryLookUpStillSignsUp() {
         Play.Start(withServer: true);
         Play.Do("run 5");
         // No record under the key ({}), then a key the server cannot even query (an error answer).
@@ -112,6 +118,13 @@ public class LeaderboardTests {
             Assert.NotEqual(stale, id);
             Assert.Contains("\"name\":\"" + SaveManager.Instance.Name + "\"", Record(id));
         }
+        // A first start whose country look-up gets no answer: the sign-up goes on without a country.
+        Scene.Load(Path.Combine(Path.GetTempPath(), "runner-test-" + Guid.NewGuid().ToString("N") + ".prefs"), "http://127.0.0.1:1", 1);
+        ParseUser.ServerUrl = Play.ServerUrl;
+        Play.Do("run 2");
+        Assert.Empty(UnityEngine.EngineHost.Errors);
+        Assert.True(string.IsNullOrEmpty(SaveManager.Instance.Country));
+        Assert.Contains("\"name\":\"" + SaveManager.Instance.Name + "\"", Record(SaveManager.Instance.ObjectId));
     }
 
     [Fact]

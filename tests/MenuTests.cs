@@ -64,6 +64,8 @@ public class MenuTests {
         string lose = Play.Do("press UIManager HideRateUsWindow", "run 1", "show");
         Assert.Contains("GAME OVER", lose);
         Assert.Contains("Best: 5000 M", lose);
+        // The ranking and back: the lose window again.
+        Assert.Contains("GAME OVER", Play.Do("press GuiController showRankingWindow", "run 1", "press GuiController showReviveWindow", "run 1", "show"));
         string restart = Play.Do("press Game RestartAll runEndMenu", "run 2", "show");
         Assert.DoesNotContain("GAME OVER", restart);
         Assert.Contains("BOOSTS", restart);
@@ -90,8 +92,12 @@ public class MenuTests {
         Menu();
         UIManager ui = UIManager.instant;
         Assert.True(Playing(ui.MenuSound));
-        Play.Do("press UIManager SoundButtonTap", "press UIManager SfxButtonTap", "run 0.1");
+        // The effects toggle's click sound and the toggle itself in one frame: the click stays silent.
+        SoundManager.main.PlayClick();
+        ui.SfxButtonTap();
+        Play.Do("press UIManager SoundButtonTap", "run 0.1");
         Assert.False(Playing(ui.MenuSound));
+        Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<PlayAudioClip>(), p => p.sfx && Playing(p.gameObject));
         Assert.Equal(0, PlayerPrefs.GetInt("SoundEnabled", 1) + PlayerPrefs.GetInt("SFXEnabled", 1));
         int sounds = UnityEngine.Object.FindObjectsOfType<PlayAudioClip>().Length;
         SoundManager.main.PlayDiamond();

@@ -80,13 +80,21 @@ public class RunTests {
         ToBoosts();
         Play.Do("press UIManager CloseBoostsWindow");
         Assert.Contains("Price: 1", RunUntil("SAVE ME"));
+        Assert.Contains("SAVE ME", Play.Do("press UIManager ShowShopWindowFromSaveMe", "run 1", "press UIManager HideShopWindow", "run 1", "show"));
         int coins = L._money;
         string hud = Play.Do("press SaveMeWindowController onBtnPay 0", "run 1", "show");
         Assert.DoesNotContain("SAVE ME", hud);
         Assert.Contains("Speed:", hud);
         Assert.Equal(coins - 1, SPlayerPrefs.GetInt("MoneyCount"));
         Assert.False(G.characterIsDied);
+        // The shop opened from the pause goes back to the pause, not to the save-me it once came from.
+        string pause = Play.Do("press UIManager OnPause", "press UIManager ShowShopWindow pauseMenu", "run 1", "press UIManager HideShopWindow", "run 1", "show");
+        Assert.Contains("PAUSE", pause);
+        Assert.DoesNotContain("SAVE ME", pause);
+        Play.Do("press UIManager UnPause", "run 3");
         Assert.Contains("Price: 2", RunUntil("SAVE ME"));
+        // The install button opens its page; back from it, the countdown goes on.
+        Play.Do("press SaveMeWindowController onBtnPay 3");
         // Skip: the countdown ends and ShowNextWindow routes on (here the trial offer).
         Assert.Contains("TRY A NEW CHARACTER", Play.Do("press SaveMeWindowController SkipSavaMe", "run 1", "show"));
         // No video ads here: the video button opens the network window.

@@ -174,7 +174,7 @@ public class DailyRewards : MonoBehaviour {
 			if (tapTitle.transform.localScale.x > 0) {
 				// Snaps the title to 0 once it would shrink past zero, keeping the scale from
 				// going negative.
-				if (tapTitle.transform.localScale.x < Time.deltaTime) {
+				if (tapTitle.transform.localScale.x < Time.deltaTime * 1.8f) {
 					tapTitle.transform.localScale = new Vector3(0f, 0f, 1);
 				} else {
 					tapTitle.transform.localScale = new Vector3(tapTitle.transform.localScale.x - Time.deltaTime * 1.8f, tapTitle.transform.localScale.y - Time.deltaTime * 1.8f, 1);

@@ -63,6 +63,7 @@ public class Logic : MonoBehaviour {
 
     public float _currentSpeed;
     private int speedVal = -1;
+    private Coroutine speedBonus;
 
     private bool checkSpeedIndulgence = false;
     private bool speedIndulgenceActive = false;
@@ -659,9 +660,11 @@ public class Logic : MonoBehaviour {
         }
         isInvulnerable = false;
 
-        // Stops this component's coroutines, including a pending FirstParseLogin and speed
-        // bonuses, each time a run starts or a revive happens.
-        StopAllCoroutines ();
+        // Stops the speed bonus each time a run starts or a revive happens; a pending
+        // FirstParseLogin goes on.
+        if (speedBonus != null) {
+            StopCoroutine (speedBonus);
+        }
     }
 
     /// <summary>
@@ -766,7 +769,7 @@ public class Logic : MonoBehaviour {
             ShopManager.main.AddItem("lighter");
             lighterCollected = true;
         } else if (bonus.type == Bonus.BonusType.SPEED) {
-            StartCoroutine(Game.instance.SpeedBonus());
+            speedBonus = StartCoroutine(Game.instance.SpeedBonus());
         } else if (bonus.type == Bonus.BonusType.DIAMOND) {
             TeleportLabel.instance.NextSegment();
 

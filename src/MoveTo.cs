@@ -16,13 +16,15 @@ public class MoveTo : MonoBehaviour {
     private bool start;
 
     /// <summary>
-    /// Only y follows the object, so the move runs along x and ends when x and z match the target.
+    /// Unless y is flagged, y follows the object, so the move runs along the flagged axes and ends
+    /// when they and z match the target.
     /// </summary>
     void Update()
     {
         if (start)
         {
-            position.y = transform.position.y;
+            if (!y)
+                position.y = transform.position.y;
             if (transform.position != position)
             {
                 transform.position = Vector3.MoveTowards(transform.position, position, speed * Time.deltaTime);

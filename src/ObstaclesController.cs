@@ -71,8 +71,8 @@ public class ObstaclesController : MonoBehaviour {
 
     void CoinsCountController() 
     {
-        // In tutorial step 3, coin weight flips between 0 and 5, so no new coins spawn while coins
-        // are on screen.
+        // In tutorial step 3, coin weight is 0 while coins are on screen and 5 once they are gone,
+        // so no new coins spawn while coins are on screen.
         if (cutSceneController.main && Game.instance.TutorialCompleted == 0 && cutSceneController.main.step == 3)
         {
 
@@ -80,7 +80,7 @@ public class ObstaclesController : MonoBehaviour {
             {
                 PlayDirector.W_COIN = 0;
             }
-            else if (PlayDirector.W_COIN == 0)
+            else if (coinsCount == 0 && PlayDirector.W_COIN == 0)
             {
                 PlayDirector.W_COIN = 5;
             }
@@ -95,7 +95,7 @@ public class ObstaclesController : MonoBehaviour {
             {
                 PlayDirector.W_COIN = 0;
             }
-            else if (PlayDirector.W_COIN == 0)
+            else if (coinsCount == 0 && PlayDirector.W_COIN == 0)
             {
                 PlayDirector.W_COIN = W_COIN;
             }

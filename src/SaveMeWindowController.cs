@@ -19,6 +19,7 @@ public class SaveMeWindowController : MonoBehaviour
 	public string[] urls;
 	float stdJw;
 	Vector3 stdProgressScale;
+	Vector3 coinPriceLocalPosition;
     public GameObject inviteFriendsLabel;
     public GameObject clickOnAdsLabel;
     public GameObject installGameLabel;
@@ -161,8 +162,9 @@ public class SaveMeWindowController : MonoBehaviour
     }
 
 	public void setPrice(int price) {
-        // The offset is applied only for prices 128 through 1023, and it adds to the current
-        // position, so repeated calls in that range keep shifting the text right.
+        // The offset is applied only for prices 128 through 1023, from the text's own place, so
+        // repeated calls don't add up.
+        coinPrice.transform.localPosition = coinPriceLocalPosition;
         if (price < 16384)
         {
             if (price < 1024)
@@ -188,6 +190,7 @@ public class SaveMeWindowController : MonoBehaviour
 		// to it.
 		stdJw = progressBar.localScale.x;
 		stdProgressScale = progressBar.localScale;
+		coinPriceLocalPosition = coinPrice.transform.localPosition;
 
         canInviteFriends = false;
         if (AdsManager.IsVideoAdsAvailable) { canClickOnAds = true; }

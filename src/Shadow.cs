@@ -34,15 +34,14 @@ public class Shadow : MonoBehaviour {
             if (currentState == 0)
             {
                 if (lastState != -1)
-                    StartCoroutine(Disappear(8));
+                    StartCoroutine("Disappear", 8);
                 else
                     for (int i = 0; i < sprites.Length; i++)
                         sprites[i].GetComponent<Renderer>().material.color = new Color(1f, 1f, 1f, 0f);
             }
             else
             {
-                // String overload stops only coroutines started by name; Disappear is started by
-                // IEnumerator, so a running blink may go on after the shield returns.
+                // Disappear is started by name, so a running blink stops when the shield returns.
                 StopCoroutine("Disappear");
                 for (int i = 0; i < sprites.Length; i++)
                     sprites[i].GetComponent<Renderer>().material.color = new Color(1f, 1f, 1f, alpha);

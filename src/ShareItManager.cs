@@ -38,6 +38,7 @@ public class ShareItManager : MonoBehaviour
 
         // Save screenshot as .png
         byte[] dataToSave = screenTexture.EncodeToPNG();
+        Destroy(screenTexture);
         // Name is the local time to the second, so two shares in the same second overwrite one
         // file.
         string destination = Path.Combine(Application.persistentDataPath, System.DateTime.Now.ToString("yyyy-MM-dd-HHmmss") + ".png");

@@ -132,7 +132,7 @@ public class Character : MonoBehaviour {
 		// The collider is removed first so the thrown body no longer hits anything while it falls.
 		Destroy (GetComponent<Collider2D>());
 		// Sets the global 2D gravity, which changes every rigidbody in the scene.
-		Physics2D.gravity = new Vector2(0, (float)(-Logic.GRAVITY));
+		Physics2D.gravity = new Vector2(0, -Logic.GRAVITY);
 		if (Game.instance.position == GameObjectPosition.Bottom) {
 			GetComponent<Rigidbody2D>().velocity = new Vector2(0, 500);
         }

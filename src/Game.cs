@@ -186,7 +186,7 @@ public class Game : MonoBehaviour {
         if (character != null) {
             Destroy(character);
         }
-        character = (GameObject)Instantiate(prefab);
+        character = Instantiate(prefab);
         logic.SetCharacter(character.GetComponent<Character>());
     }
 

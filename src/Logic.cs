@@ -250,7 +250,7 @@ public class Logic : MonoBehaviour {
                     var hts = (Hashtable)JSON.JsonDecode(result.response.Text);
                     // Any reply containing "error" counts as a failed login, even if it also
                     // parsed to a non-empty table.
-                    if ((Hashtable)hts == null || hts.Count == 0 || result.response.Text.Contains("error"))
+                    if (hts == null || hts.Count == 0 || result.response.Text.Contains("error"))
                     {
                         Debug.Log("Error in FPL when signIN response.Text: " + result.response.Text);
                         Debug.Log("error in fpl, username: " + username);

@@ -267,7 +267,7 @@ public class PlayDirector : MonoBehaviour {
         if (prefab == null) {
             return null;
         }
-        GameObject obj = (GameObject)Instantiate(prefab);
+        GameObject obj = Instantiate(prefab);
         obj.transform.SetParent(container.transform, false);
         obj.transform.localPosition = new Vector3(x, 0f, 0f);
         // Bonuses met during the tutorial count for its steps (Bonus.tutorCoin ...).

@@ -14,10 +14,10 @@ public class SaveMeWindowController : MonoBehaviour
 	public TextMesh coinPrice;
 	public Transform progressBar;
 	public float waitTime 									 = 2f;
-	float Jw;
+	float progressWidth;
 	Vector3 progressScale;
 	public string[] urls;
-	float stdJw;
+	float stdProgressWidth;
 	Vector3 stdProgressScale;
 	Vector3 coinPriceLocalPosition;
     public GameObject inviteFriendsLabel;
@@ -53,7 +53,7 @@ public class SaveMeWindowController : MonoBehaviour
 	void InitStartData() 
 	{
         progressScale = stdProgressScale;
-		Jw = stdJw;
+		progressWidth = stdProgressWidth;
 	}
 	
 	/// <summary>
@@ -124,7 +124,7 @@ public class SaveMeWindowController : MonoBehaviour
 				InitStartData();
 				win.Deactive(false);
 				Vector3 v = progressBar.transform.localScale;
-				v.x = stdJw;
+				v.x = stdProgressWidth;
 				progressBar.localScale = v;
 				
 				progressBar.localScale = stdProgressScale;
@@ -188,7 +188,7 @@ public class SaveMeWindowController : MonoBehaviour
 		main = this;
 		// Full bar width is captured once here; InitStartData and the revive path restore the bar
 		// to it.
-		stdJw = progressBar.localScale.x;
+		stdProgressWidth = progressBar.localScale.x;
 		stdProgressScale = progressBar.localScale;
 		coinPriceLocalPosition = coinPrice.transform.localPosition;
 
@@ -230,7 +230,7 @@ public class SaveMeWindowController : MonoBehaviour
 	
 	void OnDisable() {
 		progressScale = progressBar.localScale;
-		Jw = progressBar.localScale.x;
+		progressWidth = progressBar.localScale.x;
         if (skipLabel != null)
         {
             skipLabel.SetActive(false);

@@ -378,7 +378,7 @@ public static class Scene {
         GameObject trial = Window("TrialCharacterWindow", "TRY A NEW CHARACTER FOR ONE RUN?", typeof(UIWindow));
         GameObject congratulation = CongratulationWindow();
         GameObject boosts = BoostsWindow(ui);
-        GameObject cutScene = CutSceneWindow(ui);
+        GameObject cutScene = CutSceneWindow();
 
         Set(ui, "guiController", gui, "settingsWindow", settings, "pauseWindow", pause, "missionWindow", mission, "missionWindowOnStart", missionOnStart,
             "rankingWindow", RankingWindow(), "rateUsWindow", Window("RateUsWindow", "ENJOYING THE GAME? RATE US!"), "sfxDisabledPause", sfxPause, "soundDisabledPause", musicPause,
@@ -533,7 +533,7 @@ public static class Scene {
     }
 
     // The tutorial's texts, hand and skip button (GuiController.CutSeneWindow).
-    static GameObject CutSceneWindow(UIManager ui) {
+    static GameObject CutSceneWindow() {
         GameObject w = Window("TutorialWindow", null);
         string[] steps = { "TAP TO FLIP", "FLIP TO PASS THE OBSTACLE", "COLLECT THE COINS", "TAKE THE BATTERY", "TAKE THE SLOW ITEM" };
         Set(game.GetComponent<cutSceneController>(), "skipTutorial", Mesh(w, "SkipTutorial", "SKIP TUTORIAL"), "hand", Sprite(w, "Hand", typeof(TutorialHand)),

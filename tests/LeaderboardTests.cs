@@ -1,4 +1,4 @@
-// Leaderboard (job 14) and outrun friend (job 15), played from the start against the server stand-in.
+// Leaderboard and outrun friend, played from the start against the server stand-in.
 using System;
 using System.IO;
 using System.Net.Http;

@@ -1,4 +1,4 @@
-// The level (issue 5): PlayDirector's filling, the bonuses, the word, the portal and locations, the
+// The level: PlayDirector's filling, the bonuses, the word, the portal and locations, the
 // tutorial, the trial character and the special event; and the rules they rest on.
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Progress and shop (issue 7): missions, shop, boosts, daily rewards, delete saves, through the
+// Progress and shop: missions, shop, boosts, daily rewards, delete saves, through the
 // start's scene and commands; a returning player's saves are written to the prefs file first.
 using System;
 using System.IO;

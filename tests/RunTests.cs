@@ -1,5 +1,4 @@
-// The run (issue 4): Play into a run, taps, death, save-me, pause, boots; and the rules they rest on.
-using UnityEngine;
+// The run: Play into a run, taps, death, save-me, pause, boots; and the rules they rest on.
 using Xunit;
 
 public class RunTests {

@@ -1,4 +1,4 @@
-// Jobs 20 (analytics events reach the server stand-in) and 21 (share: screenshot, share texts),
+// Analytics (the events reach the server stand-in) and share (screenshot, share texts),
 // and the outside services' paths the game rests on (app pause, a failed sign-in, achievements).
 using System;
 using System.IO;

@@ -1,4 +1,4 @@
-// The start (issues 3, 12): a new prefs file boots to the main menu with 0 coins and best 0; a
+// The start: a new prefs file boots to the main menu with 0 coins and best 0; a
 // second start on the same file shows what the first one saved; `press` clicks only buttons;
 // `quit` leaves the game as a player does.
 using System.Text.RegularExpressions;

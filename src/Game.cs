@@ -172,7 +172,7 @@ public class Game : MonoBehaviour {
         position = position == GameObjectPosition.Bottom ? GameObjectPosition.Top : GameObjectPosition.Bottom;
         ApplyScale();
         logic.tapsCount++;
-        if ((bool)Achivments.main) {
+        if (Achivments.main) {
             Achivments.main.taps++;
         }
         SoundManager.main.PlayFlip(1);
@@ -386,7 +386,7 @@ public class Game : MonoBehaviour {
             animator.speed = 1f;
             animator.SetTrigger(DIE_TRIGGER);
         }
-        if ((bool)Achivments.main) {
+        if (Achivments.main) {
             Achivments.main.ChekTask();
         }
     }

@@ -722,7 +722,7 @@ public class Logic : MonoBehaviour {
             game.guiController.setMoney (_money);
             
 
-            if ((bool)Achivments.main) {
+            if (Achivments.main) {
                Achivments.main.coins += bonus_coin;
             }
         } else if (bonus.type == Bonus.BonusType.BATTERY) {
@@ -730,7 +730,7 @@ public class Logic : MonoBehaviour {
             CharacterLightController.instance.FadeUpOnBonus(100);
             SoundManager.main.PlayBattery();
             batteryCount ++;
-            if ((bool)Achivments.main) {
+            if (Achivments.main) {
                 Achivments.main.battary += 1;
             }
 
@@ -738,7 +738,7 @@ public class Logic : MonoBehaviour {
             CharacterLightController.instance.FadeUpOnBonus((int)Math.Min(100.0, batteryLevel + bonus_battery_one));
             SoundManager.main.PlayBattery();
             batteryCount ++;
-            if ((bool)Achivments.main) {
+            if (Achivments.main) {
                 Achivments.main.battary += 1;
             }
             
@@ -747,7 +747,7 @@ public class Logic : MonoBehaviour {
             CharacterLightController.instance.FadeUpOnBonus((int)Math.Min(100.0, batteryLevel + bonus_battery_two));
             SoundManager.main.PlayBattery();
             batteryCount ++;
-            if ((bool)Achivments.main) {
+            if (Achivments.main) {
                 Achivments.main.battary += 1;
             }
 
@@ -788,7 +788,7 @@ public class Logic : MonoBehaviour {
         coinsCount ++;
         game.guiController.setMoney(_money);
         
-        if ((bool)Achivments.main) {
+        if (Achivments.main) {
             Achivments.main.coins ++;
         }
     }

@@ -32,7 +32,7 @@ public class MoveTo : MonoBehaviour {
             else
             {
                 // Clears the auto run flag once the target is reached, if a Game exists.
-                if ((bool)Game.instance) 
+                if (Game.instance) 
                 {
                     Game.instance.autoAnimRun = false;
                 }

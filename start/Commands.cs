@@ -199,7 +199,6 @@ public static class Commands {
     static readonly Regex RichTags = new Regex("</?(color|b|i|size)(=[^>]*)?>");
 
     // The object's visible texts (Text, TextMesh, tk2dTextMesh, InputField), or null.
-
     static string TextOf(GameObject go) {
         List<string> texts = new List<string>();
         foreach (Component c in go.GetComponents<Component>()) {

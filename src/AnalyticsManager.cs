@@ -1,5 +1,4 @@
 // Hands analytics events to every available agent; lives on its own DontDestroyOnLoad object to get OnApplicationPause.
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -34,7 +33,7 @@ public class AnalyticsManager : MonoBehaviour {
         AnalyticsAgent[] all = { new AnalyticsAgentInfinario(), new AnalyticsAgentFlurry(), new AnalyticsAgentGoogle() };
         foreach (AnalyticsAgent agent in all) {
             if (agent.IsAvailable) {
-                agent.Initialize(Convert.ToString(Game.version), Application.platform.ToString());
+                agent.Initialize(Game.version, Application.platform.ToString());
                 agents.Add(agent);
             }
         }

@@ -26,7 +26,8 @@ using UnityEngine;
 public class PlayDirector : MonoBehaviour {
     public static PlayDirector main;
 
-    // Set by ObstaclesController (difficulty steps) and the Settings panel; may go negative there.
+    // Set by ObstaclesController (difficulty steps, the coin weight off and on), the tutorial
+    // (cutSceneController) and the Settings panel, which may push them negative.
     public static int MIN_OBJECTS;
     public static int MAX_OBJECTS;
     public static int W_BATTERY;

@@ -323,7 +323,6 @@ public static class Scene {
     }
 
     static void MoreGamesOn(GameObject go, int type, GameObject fade) {
-
         Set(go.GetComponent<MoreGames>(), "type", type, "mainObject", Obj("Panel", go), "iconObject", Sprite(go, "Icon"), "fade", fade,
             "icons", Arts<Sprite>("game", 2), "urls", new[] { "http://127.0.0.1/game1", "http://127.0.0.1/game2" },
             "androidUrls", new string[0], "iosUrls", new string[0]);
@@ -454,7 +453,7 @@ public static class Scene {
         GameObject rename = Obj("Rename", w, typeof(ActivateInput));
         GameObject self = row(w, "MyRow");
         Set(rename.GetComponent<ActivateInput>(), "input", Off(Obj("NameInput", rename, typeof(InputField))), "text", self.transform.Find("Name"));
-        Set(w.GetComponent<RankingWindowNew>(), "_items", Enumerable.Range(1, 4).Select(i => row(items, "Row" + i)).ToArray(), "selfUserItem", self,
+        Set(w.GetComponent<RankingWindowNew>(), "_items", Enumerable.Range(1, LeaderBoardManager.PAGE_SIZE).Select(i => row(items, "Row" + i)).ToArray(), "selfUserItem", self,
             "globalsActiveText", Off(Mesh(w, "GlobalTab", "GLOBAL")), "friendsActiveText", Off(Mesh(w, "FriendsTab", "FRIENDS")), "localsActiveText", Off(Mesh(w, "LocalTab", "LOCAL")),
             "arrowLeft", Off(Mesh(w, "ArrowLeft", "<")), "arrowRight", Off(Mesh(w, "ArrowRight", ">")), "itemsHolder", items, "whenNotLoggedFriends", new[] { noFriends },
             "FBManager", FacebookManager.Instance, "loading", Off(Mesh(w, "Loading", "LOADING...")), "defaultAvatar", Art<Sprite>("avatar"),
@@ -496,9 +495,9 @@ public static class Scene {
         foreach (var up in new[] { ("red_boots", "redBoots", "RedBoots"), ("blue_boots", "blueBoots", "BlueBoots"), ("coins", "coins", "Coins"), ("shield", "shield", "Shield") }) {
             GameObject u = Obj(up.Item3, upgradesTab);
             fields.AddRange(new object[] { up.Item2 + "Prices", prices, up.Item2 + "PricesText", Label(u, "Price", ""),
-                up.Item2 + "Progress", Enumerable.Range(1, 5).Select(i => Off(Sprite(u, "Level" + i))).ToArray() });
+                up.Item2 + "Progress", Enumerable.Range(1, UpgradesManager.MAX_LEVEL).Select(i => Off(Sprite(u, "Level" + i))).ToArray() });
             if (up.Item1.EndsWith("boots")) {
-                fields.AddRange(new object[] { up.Item2 + "ProgressExtra", Enumerable.Range(1, 5).Select(i => Off(Sprite(u, "Extra" + i))).ToArray() });
+                fields.AddRange(new object[] { up.Item2 + "ProgressExtra", Enumerable.Range(1, UpgradesManager.MAX_LEVEL).Select(i => Off(Sprite(u, "Extra" + i))).ToArray() });
             }
         }
         fields.AddRange(new object[] { "upgradeObjects", new[] { upgradesTab } });
@@ -516,8 +515,8 @@ public static class Scene {
         return w;
     }
 
-    // The boosts window at run start: a slot for red boots, blue boots, the shield and the free one,
-    // each with its count and its buy / use / used button.
+    // The boosts window at run start: a slot for red boots, blue boots, the shield and the free one
+    // (its text only); the first three each with its count and its buy / use / used button.
     static GameObject BoostsWindow(UIManager ui) {
         boostsWindow = Window("BoostsWindow", "BOOSTS", typeof(UIStartBoostMenu), typeof(Anchor));
         Set(boostsWindow.GetComponent<UIStartBoostMenu>(), "targetPopupPrefab", prefabs["TargetPopup"]);
@@ -610,7 +609,6 @@ public static class Scene {
 
     // The game object's managers: references to the world, the UI and the prefabs.
     static void Managers() {
-        UIManager ui = Find<UIManager>();
         GuiController gui = Find<GuiController>();
         Set(game.GetComponent<Game>(), "logic", game, "guiController", gui, "parallaxController", world, "animationController", game,
             "boostsWindow", boostsWindow, "cameraFlex", Find<FlexibleCamera>(), "characterPrefabs", SkinNames.Select(n => prefabs["Runner" + n]).ToArray(),

@@ -300,7 +300,7 @@ namespace UnityEngine {
         // ---- messages ----
         sealed class Msg {
             public MethodInfo method;
-            public int args;
+            public int paramCount;
         }
         static readonly Dictionary<(Type, string, int), Msg> msgCache = new Dictionary<(Type, string, int), Msg>();
 
@@ -317,7 +317,7 @@ namespace UnityEngine {
                 }
             }
             var found = exact ?? fallback;
-            msg = found == null ? null : new Msg { method = found, args = found.GetParameters().Length };
+            msg = found == null ? null : new Msg { method = found, paramCount = found.GetParameters().Length };
             msgCache[key] = msg;
             return msg;
         }
@@ -335,7 +335,7 @@ namespace UnityEngine {
 
         static void Invoke(Component c, Msg msg, object arg) {
             try {
-                object r = msg.method.Invoke(c, msg.args == 0 ? null : new[] { arg });
+                object r = msg.method.Invoke(c, msg.paramCount == 0 ? null : new[] { arg });
                 if (r is IEnumerator e && c is MonoBehaviour mb) StartCoroutine(mb, e, msg.method.Name);
             } catch (Exception e) {
                 Report(e);
@@ -456,7 +456,7 @@ namespace UnityEngine {
                 e.cancelled = true;
                 if (e.owner.destroyed) continue;
                 var msg = FindMsg(e.owner.GetType(), e.name, 0);
-                if (msg == null || msg.args != 0) {
+                if (msg == null || msg.paramCount != 0) {
                     Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.name + " couldn't be called.");
                     continue;
                 }

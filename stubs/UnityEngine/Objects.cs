@@ -275,7 +275,7 @@ namespace UnityEngine {
         internal Coroutine() { }
     }
 
-    // Attributes: markers only.
+    // Attributes: markers, but AddComponent honours RequireComponent.
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Class)]

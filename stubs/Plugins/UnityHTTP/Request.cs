@@ -40,7 +40,6 @@ namespace UnityHTTP {
                 }
             } catch (Exception) {
                 // No answer (refused, timed out, bad address): response stays null.
-                response = null;
             }
             if (callback != null) {
                 Callbacks.Later(() => callback(this));
